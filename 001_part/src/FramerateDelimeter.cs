@@ -1,0 +1,15 @@
+using UnityEngine;
+
+/// <summary>
+/// Start is empty, so this component does nothing at runtime.
+/// </summary>
+public class FramerateDelimeter : MonoBehaviour
+{
+
+    // Use this for initialization
+    void Start()
+    {
+
+    }
+
+}

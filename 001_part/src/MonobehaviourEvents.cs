@@ -1,0 +1,10 @@
+using ObjectPool.Base;
+using UnityEngine;
+
+/// <summary>
+/// Adds no members; all behaviour comes from MonoEvents.
+/// </summary>
+public class MonobehaviourEvents : MonoEvents
+{
+    
+}

@@ -1,0 +1,32 @@
+using UnityEngine;
+
+/// <summary>
+/// Turns its components back on and plays a sound when the player ship is destroyed.
+/// </summary>
+public class ShipRespawnCameraEffect : ShipRespawnBasedEffect {
+    public AudioSource audioEffect;
+
+    private void Start() {}
+
+    private void Update() {}
+
+    protected override void ShipSpawnedEventHandler(ShipSpawnedEventArgs e) {
+        //not used here
+    }
+
+    protected override void ShipDestroyedEventHandler(ObjectPool.LifePointsDepletedEventArgs e) {
+        //reenable scripts
+        MonoBehaviour[] scriptArray = GetComponents<MonoBehaviour>();
+        foreach(MonoBehaviour script in scriptArray) {
+            script.enabled = true;
+        }
+
+        if(audioEffect) {
+            audioEffect.Play();
+        }
+    }
+
+    protected override void LifesDepletedEventHandler() {
+        //not used here
+    }
+}

@@ -1,0 +1,9 @@
+using ObjectPool;
+
+/// <summary>
+/// An asteroid which behaves like every standard asteroid :)
+/// </summary>
+public class StandardAsteroid : Asteroid 
+{
+	
+}

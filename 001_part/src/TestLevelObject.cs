@@ -1,0 +1,9 @@
+using ObjectPool;
+
+/// <summary>
+/// Adds no members; all behaviour comes from LevelObject.
+/// </summary>
+public class TestLevelObject : LevelObject
+{
+
+}

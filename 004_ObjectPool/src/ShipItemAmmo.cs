@@ -1,0 +1,12 @@
+using ItemPool;
+
+namespace ObjectPool
+{
+    /// <summary>
+    /// Has no members.
+    /// </summary>
+    public class ShipItemAmmo
+    {
+
+    }
+}
