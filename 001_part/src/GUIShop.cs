@@ -325,17 +325,17 @@ public class GUIShop : GUIMenue {
 		}
 		
 		// Buy weapon
-		if (Input.GetKeyDown("1") && _currentMoney + GameLogicCoreInterface.PlayerInput.GetPlayerShipReference().GetItem(ShipItemSlot.Right).Price >= _selectedItem.Price)
+		if (Input.GetKeyDown("1") && _currentMoney + GameLogicCoreInterface.PlayerInput.GetPlayerShipReference().GetItem(ShipItemSlot.right).Price >= _selectedItem.Price)
 		{
-			GameLogicCoreInterface.PlayerInput.BuyItem(_selectedItem,ShipItemSlot.Right);
+			GameLogicCoreInterface.PlayerInput.BuyItem(_selectedItem,ShipItemSlot.right);
 		}			
-		if (Input.GetKeyDown("2") && _currentMoney + GameLogicCoreInterface.PlayerInput.GetPlayerShipReference().GetItem(ShipItemSlot.Front).Price >= _selectedItem.Price)
+		if (Input.GetKeyDown("2") && _currentMoney + GameLogicCoreInterface.PlayerInput.GetPlayerShipReference().GetItem(ShipItemSlot.front).Price >= _selectedItem.Price)
 		{
-			GameLogicCoreInterface.PlayerInput.BuyItem(_selectedItem,ShipItemSlot.Front);
+			GameLogicCoreInterface.PlayerInput.BuyItem(_selectedItem,ShipItemSlot.front);
 		}
-		if (Input.GetKeyDown("3") && _currentMoney + GameLogicCoreInterface.PlayerInput.GetPlayerShipReference().GetItem(ShipItemSlot.Left).Price >= _selectedItem.Price)
+		if (Input.GetKeyDown("3") && _currentMoney + GameLogicCoreInterface.PlayerInput.GetPlayerShipReference().GetItem(ShipItemSlot.left).Price >= _selectedItem.Price)
 		{
-			GameLogicCoreInterface.PlayerInput.BuyItem(_selectedItem,ShipItemSlot.Left);
+			GameLogicCoreInterface.PlayerInput.BuyItem(_selectedItem,ShipItemSlot.left);
 		}
 	}
 	
@@ -363,9 +363,9 @@ public class GUIShop : GUIMenue {
 		Rect shipStatusRect = GUITools.GetRectFromCollider (StaticShop.StaticGUICamera,StaticShop.ShipStatus);
 		// Right maps to the InstallLeftButton collider and Left to InstallRightButton; keep this
 		// crossing in mind when changing the scene.
-		_itemSlotButtonRects[ShipItemSlot.Right] = GUITools.GetRectFromCollider (StaticShop.StaticGUICamera,StaticShop.InstallLeftButton);
-		_itemSlotButtonRects[ShipItemSlot.Left] = GUITools.GetRectFromCollider (StaticShop.StaticGUICamera,StaticShop.InstallRightButton);
-		_itemSlotButtonRects[ShipItemSlot.Front] = GUITools.GetRectFromCollider (StaticShop.StaticGUICamera,StaticShop.InstallFrontButton);
+		_itemSlotButtonRects[ShipItemSlot.right] = GUITools.GetRectFromCollider (StaticShop.StaticGUICamera,StaticShop.InstallLeftButton);
+		_itemSlotButtonRects[ShipItemSlot.left] = GUITools.GetRectFromCollider (StaticShop.StaticGUICamera,StaticShop.InstallRightButton);
+		_itemSlotButtonRects[ShipItemSlot.front] = GUITools.GetRectFromCollider (StaticShop.StaticGUICamera,StaticShop.InstallFrontButton);
 		_upgradeButtonRects["Upgrade Armor"] = GUITools.GetRectFromCollider (StaticShop.StaticGUICamera,StaticShop.UpgradeArmor);
 		_upgradeButtonRects["Upgrade Heatsink"] = GUITools.GetRectFromCollider (StaticShop.StaticGUICamera,StaticShop.UpgradeHeatsink);
 		_upgradeButtonRects["Upgrade Engine"] = GUITools.GetRectFromCollider (StaticShop.StaticGUICamera,StaticShop.UpgradeEngine);

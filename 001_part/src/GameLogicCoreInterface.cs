@@ -28,7 +28,7 @@ public class GameLogicCoreInterface : MonoBehaviour {
     #endregion
 
     #region private vars
-    private Constructor _constructor;
+    private UnityEditorFassade.Constructor _constructor;
     //Stores the playershiptypes. The Key is some sort of nametag
     private Dictionary<string, IPlayerShip> _playerShips;
     //Stores the asteroids, where the key is the level of difficulty and the value is a list of asteroids
@@ -138,7 +138,7 @@ public class GameLogicCoreInterface : MonoBehaviour {
             _playerShips,
             _asteroids);
 
-        _constructor = new Constructor(vars);
+        _constructor = new UnityEditorFassade.Constructor(vars);
 
         _playerInput = _constructor.PlayerInput;
         _levelControls = _constructor.LevelControls;

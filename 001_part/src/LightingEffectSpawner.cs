@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using ObjectPool.Base.MonoEvents;
+using ObjectPool.Base;
 using UnityEngine;
 using Object = UnityEngine.Object;
 using Random = UnityEngine.Random;

@@ -163,7 +163,14 @@ public class ShipControlsBase : MonoBehaviour
         _shipDestroyed = true;
         Messenger<ObjectPool.LifePointsDepletedEventArgs>.Broadcast("PlayerShipDestroyed", e);
         _deaths++;
+        _lifesRemaining--;
         Messenger<int>.Broadcast("GUIUpdateLifes", _lifesRemaining);
+        // The last life ends the game instead of a respawn.
+        if (_lifesRemaining <= 0)
+        {
+            Messenger.Broadcast("PlayerLifesDepleted");
+            return;
+        }
         // Invoke finds the method by name, so renaming it stops respawning. The delay is scaled by
         // Time.timeScale.
         Invoke("RespawnDelayElapsedEventHandler", RespawnDelayInSeconds);
@@ -201,6 +208,8 @@ public class ShipControlsBase : MonoBehaviour
         FollowTransform followTransform = _currentCameraSetup.GetComponent<FollowTransform>();
         // If the prefab lacks FollowTransform, GetComponent returns null and this line throws.
         followTransform.target = GameLogicCoreInterface.PlayerInput.GetPlayerShipReference().GameObjectReference().transform;
+
+        Messenger<int, Camera>.Broadcast("GUIInitializeLifes", _lifesRemaining, _currentCameraSetup.GuiCamera);
     }
 
     protected virtual void FixedUpdate()

@@ -60,15 +60,15 @@ public class ShipControlsKeyboard : ShipControlsBase {
             // Button names and slots do not line up one to one: UseItem1 maps to Slot2 and
             // UseItem2 to Slot1.
             if (Input.GetButtonDown("UseItem1")) {
-                GameLogicCoreInterface.PlayerInput.UseItem(ShipItemSlot.Slot2);
+                GameLogicCoreInterface.PlayerInput.UseItem(ShipItemSlot.left);
             }
 
             if (Input.GetButtonDown("UseItem2")) {
-                GameLogicCoreInterface.PlayerInput.UseItem(ShipItemSlot.Slot1);
+                GameLogicCoreInterface.PlayerInput.UseItem(ShipItemSlot.front);
             }
 
             if (Input.GetButtonDown("UseItem3")) {
-                GameLogicCoreInterface.PlayerInput.UseItem(ShipItemSlot.Slot3);
+                GameLogicCoreInterface.PlayerInput.UseItem(ShipItemSlot.right);
             }
         }
     }

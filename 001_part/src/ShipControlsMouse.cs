@@ -192,31 +192,31 @@ public class ShipControlsMouse : ShipControlsBase
 			}
 
             if (Input.GetButtonDown("UseItem1")) {
-                GameLogicCoreInterface.PlayerInput.UseItem(ShipItemSlot.Slot2);
+                GameLogicCoreInterface.PlayerInput.UseItem(ShipItemSlot.left);
             }
 
             if (Input.GetButtonDown("UseItem2")) {
-                GameLogicCoreInterface.PlayerInput.UseItem(ShipItemSlot.Slot1);
+                GameLogicCoreInterface.PlayerInput.UseItem(ShipItemSlot.front);
             }
 
             if (Input.GetButtonDown("UseItem3")) {
-                GameLogicCoreInterface.PlayerInput.UseItem(ShipItemSlot.Slot3);
+                GameLogicCoreInterface.PlayerInput.UseItem(ShipItemSlot.right);
             }
 
             // Mouse buttons are ignored over GUI buttons so that clicking the HUD does not also
             // fire items.
             if (!GUITopLeft.MouseOverGuiButton) {
                 if (Input.GetButtonDown("Fire1")) {
-                    GameLogicCoreInterface.PlayerInput.UseItem(ShipItemSlot.Slot1);
+                    GameLogicCoreInterface.PlayerInput.UseItem(ShipItemSlot.front);
                 }
 
                 if (Input.GetButtonDown("Fire2")) {
                     if (_inputToggleFlag) {
                         _inputToggleFlag = false;
-                        GameLogicCoreInterface.PlayerInput.UseItem(ShipItemSlot.Slot2);
+                        GameLogicCoreInterface.PlayerInput.UseItem(ShipItemSlot.left);
                     } else {
                         _inputToggleFlag = true;
-                        GameLogicCoreInterface.PlayerInput.UseItem(ShipItemSlot.Slot3);
+                        GameLogicCoreInterface.PlayerInput.UseItem(ShipItemSlot.right);
                     }
                 }
             }

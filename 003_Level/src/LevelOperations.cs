@@ -97,7 +97,7 @@ namespace Level
             // Level 1 always gets the easiest value regardless of the frequency.
             if(_currentLevel == 1)
             {
-                return ObjectPool.LevelOfDifficulty.Nice;
+                return ObjectPool.LevelOfDifficulty.easy;
             }
             Array levelOfDifficultyArray = Enum.GetValues(typeof(ObjectPool.LevelOfDifficulty));
             int numberOfEnumValues = levelOfDifficultyArray.Length;

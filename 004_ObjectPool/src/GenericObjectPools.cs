@@ -20,5 +20,12 @@ namespace ObjectPool
 		IAsteroid GetRandomAsteroidForLevelOfDifficulty(LevelOfDifficulty difficulty);
 		#endregion
 	}
+
+	/// <summary>
+	/// Source of special (pickup) objects.
+	/// </summary>
+	public interface ISpecialObjects
+	{
+	}
 	#endregion
 }

@@ -69,4 +69,11 @@ namespace ObjectPool
 		#endregion
 	}
 	#endregion
+
+	/// <summary>
+	/// A level object that is spawned as an asteroid for a level of difficulty.
+	/// </summary>
+	public interface IAsteroid : ILevelObject
+	{
+	}
 }

@@ -444,6 +444,7 @@ namespace ObjectPool {
                 if (RemoveItemAmmo(itemSlot) != null)
                 {
                     item.UseItem();
+                    AddHeat(item.HeatGenerated);
                 }
                 else {
                     Debug.Log("tried to removeItemAmmo and got back false!");
@@ -579,7 +580,7 @@ namespace ObjectPool {
         {
             // only objects that implement ILevelObject are allowed to pass through this member function
             // everything else will produce a runtime error
-            ILevelObject levelObject = e.ObjectToSpawn.GetComponent<LevelObject>();
+            ILevelObject levelObject = e.ObjectToSpawn as LevelObject;
             if (levelObject == null)
             {
                 throw new ArgumentException("Item has requested the spawning of an object, that has no LevelObject script attached! This is not allowed.");

@@ -27,4 +27,11 @@ namespace ShopSystem
         void RemoveMoney(int amount);
         void RemoveAllMoney();
     }
+
+    /// <summary>
+    /// Selling goes through IItemTransactions.SellItem.
+    /// </summary>
+    public interface ISellItems
+    {
+    }
 }
