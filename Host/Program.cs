@@ -15,6 +15,8 @@ namespace Host
 
         public static int Main(string[] args)
         {
+            Engine.LogListener = (message, stackTrace, type) =>
+                Console.WriteLine("[" + type + "] " + message + (type == LogType.Log ? "" : "\n" + stackTrace));
             Start("PlayerPrefs.prefs");
             Console.WriteLine(Help);
             string line;

@@ -76,19 +76,20 @@ namespace Host
         /// <summary>
         /// A collider that only marks where a GUI area is drawn.
         /// </summary>
-        private static Collider GuiArea(string name, Vector3 position, float radius)
+        private static Collider GuiArea(string name, Vector3 position, float width, float depth)
         {
             GameObject gameObject = Make(name, position);
             gameObject.layer = GuiLayer;
-            SphereCollider sphere = Sphere(gameObject, radius);
-            sphere.isTrigger = true;
-            return sphere;
+            BoxCollider box = gameObject.AddComponent<BoxCollider>();
+            box.size = new Vector3(width, 0.1f, depth);
+            box.isTrigger = true;
+            return box;
         }
 
         private static FadeObject Sign(string name, Vector3 position)
         {
             GameObject gameObject = Make(name, position);
-            gameObject.AddComponent<MeshRenderer>();
+            gameObject.AddComponent<Renderer>();
             return gameObject.AddComponent<FadeObject>();
         }
 
@@ -138,7 +139,7 @@ namespace Host
             explosion.AddComponent<AutomaticallyDestroy>().timedDestructionDelay = 2;
 
             GameObject shockwave = Make("Shockwave", Vector3.zero, explosion.transform);
-            shockwave.AddComponent<MeshRenderer>();
+            shockwave.AddComponent<Renderer>();
             shockwave.AddComponent<ExplosionShockwaveEffect>().size = new Vector3(radius, radius, radius);
             shockwave.AddComponent<FadeObject>();
 
@@ -369,7 +370,7 @@ namespace Host
                 Make("RightSlot", new Vector3(0.8f, 0, 0.3f), shipObject.transform).transform
             };
             ship.ShieldEffect = Make("Shield", Vector3.zero, shipObject.transform);
-            ship.ShieldEffect.AddComponent<MeshRenderer>();
+            ship.ShieldEffect.AddComponent<Renderer>();
             ConstrainRotation constrain = ship.ShieldEffect.AddComponent<ConstrainRotation>();
             constrain.constrain_x = true;
             constrain.constrain_z = true;
@@ -424,7 +425,7 @@ namespace Host
             asteroid.PointsValueWhenDestroyed = points;
             asteroid.OnDeathEffect = deathEffect;
             asteroid.initialImpulseToRigidbody = 2;
-            asteroid.gameObject.AddComponent<MeshRenderer>();
+            asteroid.gameObject.AddComponent<Renderer>();
             return asteroid;
         }
 
@@ -437,7 +438,7 @@ namespace Host
             cube.ShieldsDamagedEffect = Flash("CubeShieldHit");
             cube.ShieldsDownEffect = Flash("CubeShieldDown");
             cube.ShieldsUpEffect = Flash("CubeShieldUp");
-            foreach (Vector3 side in new[] { Vector3.forward, Vector3.back, Vector3.left, Vector3.right })
+            foreach (Vector3 side in new[] { Vector3.forward, -Vector3.forward, Vector3.left, Vector3.right })
             {
                 GameObject plate = Make("CubePlate", side, cube.transform);
                 plate.AddComponent<CubePlateBehaviour>().RotationAxis = side * 0.3f;
@@ -472,7 +473,7 @@ namespace Host
             setup.CameraDownRight = DownCamera("CameraDownRight", Vector3.zero, 30, cameras.transform);
 
             GameObject pointer = Make("PointerToNearestAsteroid", new Vector3(0, 2, 0), rig.transform);
-            pointer.AddComponent<MeshRenderer>();
+            pointer.AddComponent<Renderer>();
             pointer.AddComponent<GUIPointerToNearestAsteroid>();
             return rig.transform;
         }
@@ -492,7 +493,7 @@ namespace Host
         {
             Camera guiCamera = DownCamera("MenuCamera", MenuStage, 10);
             guiCamera.gameObject.AddComponent<TakeScreenshot>();
-            Collider menuArea = GuiArea("MenuArea", MenuStage, 2.5f);
+            Collider menuArea = GuiArea("MenuArea", MenuStage, 5, 6);
             // The options start before the main menu, which loads and applies them in its Start.
             GUIOptions options = Options(guiCamera, menuArea);
             GUIMainMenue menu = Make("MainMenu", Vector3.zero).AddComponent<GUIMainMenue>();
@@ -506,15 +507,15 @@ namespace Host
 
             // The backdrop: a planet turned by the mouse and asteroids drifting around it.
             GameObject planet = Make("Planet", MenuStage + new Vector3(4, -20, 0));
-            planet.AddComponent<MeshRenderer>();
+            planet.AddComponent<Renderer>();
             planet.AddComponent<MouseLook>().axes = MouseLook.RotationAxes.MouseX;
             planet.AddComponent<AnimatedUVs>();
             GameObject moon = Make("Moon", planet.transform.position + new Vector3(6, 0, 0));
-            moon.AddComponent<MeshRenderer>();
+            moon.AddComponent<Renderer>();
             moon.AddComponent<OrbitTarget>().target = planet.transform;
             moon.GetComponent<OrbitTarget>().rotateXYZ = Vector3.up;
             GameObject drifter = Make("DriftingRock", MenuStage + new Vector3(-5, -10, 3));
-            drifter.AddComponent<MeshRenderer>();
+            drifter.AddComponent<Renderer>();
             HoveringMovement hovering = drifter.AddComponent<HoveringMovement>();
             hovering.movement_amount = new Vector3(0.5f, 0, 0.5f);
             hovering.movement_time = 2;
@@ -522,7 +523,7 @@ namespace Host
             hovering.randomStartingTime = 1;
             hovering.easeType = iTween.EaseType.easeInOutSine;
             GameObject tumbler = Make("TumblingRock", MenuStage + new Vector3(5, -10, -3));
-            tumbler.AddComponent<MeshRenderer>();
+            tumbler.AddComponent<Renderer>();
             RandomMovement random = tumbler.AddComponent<RandomMovement>();
             random.behaviour = RandomMovement.RandomMovementBehaviour.random_movement;
             random.movement_amount = new Vector3(1, 0, 1);
@@ -537,7 +538,7 @@ namespace Host
             guiCamera.gameObject.AddComponent<TakeScreenshot>();
             GUIHighscore highscore = Make("Highscore", Vector3.zero).AddComponent<GUIHighscore>();
             highscore.GUICamera = guiCamera;
-            highscore.HighscoreColliderForRect = GuiArea("HighscoreArea", MenuStage, 3.5f);
+            highscore.HighscoreColliderForRect = GuiArea("HighscoreArea", MenuStage, 6, 8);
             Make("AudioVolume", Vector3.zero).AddComponent<AudioVolume>();
         }
 
@@ -545,15 +546,16 @@ namespace Host
         {
             GameLogicCoreInterface core = Make("GameLogicCoreInterface", Vector3.zero).AddComponent<GameLogicCoreInterface>();
             Camera menuCamera = DownCamera("MenuCamera", MenuStage, 10);
-            Collider menuArea = GuiArea("MenuArea", MenuStage, 2.5f);
+            Collider menuArea = GuiArea("MenuArea", MenuStage, 5, 6);
             GUIOptions options = Options(menuCamera, menuArea);
 
+            Armoury armoury;
+            Transform levelBorder, cameraRig, aimCursor, lifeIcon, comboLabel, wormhole, spawnFlash, respawnCountdown, gameOverFlash;
             using (Engine.Assets())
             {
-                Transform debris = Debris();
                 Transform explosion = Explosion("AsteroidExplosion", 2, 1);
-                Armoury armoury = BuildArmoury();
-                core.DefaultPlayerShip = ShipPrefab(Wreck(debris));
+                armoury = BuildArmoury();
+                core.DefaultPlayerShip = ShipPrefab(Wreck(Debris()));
                 StandardAsteroid small = AsteroidPrefab<StandardAsteroid>("SmallAsteroid", 0.8f, 1, 50, explosion);
                 StandardAsteroid asteroid = AsteroidPrefab<StandardAsteroid>("Asteroid", 1.6f, 3, 100, explosion);
                 asteroid.SmallerAsteroid = small;
@@ -561,51 +563,56 @@ namespace Host
                 Cube cube = CubePrefab(explosion);
                 core.DifficultyLevelsForAsteroids = new[] { LevelOfDifficulty.easy, LevelOfDifficulty.medium, LevelOfDifficulty.medium, LevelOfDifficulty.hard };
                 core.Asteroids = new Asteroid[] { asteroid, asteroid, cube, cube };
-                core.DefaultItemsForPlayerShip = new[] { armoury.Laser, armoury.Shotgun, armoury.Rockets };
-                core.WeaponItems = new[] { armoury.Laser, armoury.Shotgun, armoury.Rockets, armoury.ClusterBomb, armoury.Missile };
-                core.UtilityItems = new[] { armoury.Mine };
-                core.LevelMinimumSize = new Vector3(60, 0, 60);
 
-                GameObject levelBorder = Make("LevelBorder", Vector3.zero);
-                levelBorder.AddComponent<LevelBoundsMarker>();
-                LevelChanger levelChanger = Make("LevelChanger", Vector3.zero).AddComponent<LevelChanger>();
-                levelChanger.DrawLevelBounds = true;
-                levelChanger.LevelBoundaryPrefab = levelBorder.transform;
+                levelBorder = Make("LevelBorder", Vector3.zero).transform;
+                levelBorder.gameObject.AddComponent<LevelBoundsMarker>();
+                cameraRig = CameraRigPrefab();
+                aimCursor = Make("AimCursor", Vector3.zero).transform;
+                aimCursor.gameObject.AddComponent<Renderer>();
+                lifeIcon = Make("LifeIcon", Vector3.zero).transform;
+                lifeIcon.gameObject.AddComponent<Renderer>();
+                lifeIcon.gameObject.AddComponent<FadeObject>();
 
-                GameObject lifeIcon = Make("LifeIcon", Vector3.zero);
-                lifeIcon.AddComponent<MeshRenderer>();
-                lifeIcon.AddComponent<FadeObject>();
-                Transform cameraRig = CameraRigPrefab();
-                GameObject controls = Make("ShipControls", Vector3.zero);
-                ShipControlsKeyboard keyboard = controls.AddComponent<ShipControlsKeyboard>();
-                keyboard.CameraSetup = cameraRig;
-                ShipControlsMouse mouse = controls.AddComponent<ShipControlsMouse>();
-                mouse.CameraSetup = cameraRig;
-                GameObject aimCursor = Make("AimCursor", Vector3.zero);
-                aimCursor.AddComponent<MeshRenderer>();
-                mouse.ShipAimCursor = aimCursor.transform;
-                mouse.MouseCursor = aimCursor.transform;
-
-                GUILifes lifes = Make("Lifes", Vector3.zero).AddComponent<GUILifes>();
-                lifes.LifeIconPrefab = lifeIcon.transform;
-                lifes.positionModifier = new Vector3(3.5f, 0.5f, 3.6f);
-
-                GameObject comboLabel = Make("ComboLabel", Vector3.zero);
-                comboLabel.AddComponent<MeshRenderer>();
-                GUIPointsMultiplier multiplier = comboLabel.AddComponent<GUIPointsMultiplier>();
-                multiplier.Text = comboLabel.AddComponent<TextMesh>();
+                comboLabel = Make("ComboLabel", Vector3.zero).transform;
+                comboLabel.gameObject.AddComponent<Renderer>();
+                GUIPointsMultiplier multiplier = comboLabel.gameObject.AddComponent<GUIPointsMultiplier>();
+                multiplier.Text = comboLabel.gameObject.AddComponent<TextMesh>();
                 multiplier.MovementAmount = new Vector3(0, 0, 2);
                 multiplier.Lifetime = 1.5f;
-                Make("ComboLabels", Vector3.zero).AddComponent<GUIMultiplierHandler>().ScoreComboItem = comboLabel.transform;
 
-                ShipRespawnEffect respawn = Make("ShipRespawnEffect", Vector3.zero).AddComponent<ShipRespawnEffect>();
-                respawn.SetupWormhole = true;
-                respawn.WormholeEffect = Wormhole();
-                respawn.ShipSpawnEffect = Flash("ShipSpawnFlash");
-                respawn.ShipRespawnDelayEffect = Flash("RespawnCountdown");
-                respawn.ShipRespawnDelayEffect.GetComponent<DestroyAfter>().lifetime = 10;
-                respawn.LifesDepletedEffect = Flash("GameOverFlash");
+                wormhole = Wormhole();
+                spawnFlash = Flash("ShipSpawnFlash");
+                respawnCountdown = Flash("RespawnCountdown");
+                respawnCountdown.GetComponent<DestroyAfter>().lifetime = 10;
+                gameOverFlash = Flash("GameOverFlash");
             }
+            core.DefaultItemsForPlayerShip = new[] { armoury.Laser, armoury.Shotgun, armoury.Rockets };
+            core.WeaponItems = new[] { armoury.Laser, armoury.Shotgun, armoury.Rockets, armoury.ClusterBomb, armoury.Missile };
+            core.UtilityItems = new[] { armoury.Mine };
+            core.LevelMinimumSize = new Vector3(60, 0, 60);
+
+            LevelChanger levelChanger = Make("LevelChanger", Vector3.zero).AddComponent<LevelChanger>();
+            levelChanger.DrawLevelBounds = true;
+            levelChanger.LevelBoundaryPrefab = levelBorder;
+
+            GameObject controls = Make("ShipControls", Vector3.zero);
+            controls.AddComponent<ShipControlsKeyboard>().CameraSetup = cameraRig;
+            ShipControlsMouse mouse = controls.AddComponent<ShipControlsMouse>();
+            mouse.CameraSetup = cameraRig;
+            mouse.ShipAimCursor = aimCursor;
+            mouse.MouseCursor = aimCursor;
+
+            GUILifes lifes = Make("Lifes", Vector3.zero).AddComponent<GUILifes>();
+            lifes.LifeIconPrefab = lifeIcon;
+            lifes.positionModifier = new Vector3(3.5f, 0.5f, 3.6f);
+            Make("ComboLabels", Vector3.zero).AddComponent<GUIMultiplierHandler>().ScoreComboItem = comboLabel;
+
+            ShipRespawnEffect respawn = Make("ShipRespawnEffect", Vector3.zero).AddComponent<ShipRespawnEffect>();
+            respawn.SetupWormhole = true;
+            respawn.WormholeEffect = wormhole;
+            respawn.ShipSpawnEffect = spawnFlash;
+            respawn.ShipRespawnDelayEffect = respawnCountdown;
+            respawn.LifesDepletedEffect = gameOverFlash;
 
             GameObject respawnCamera = Make("RespawnCameraEffect", Vector3.zero);
             respawnCamera.AddComponent<ShipRespawnCameraEffect>().audioEffect = Sound(respawnCamera);
@@ -650,7 +657,7 @@ namespace Host
                 Sign("HeatRing3", MenuStage + new Vector3(1, 5, -4))
             };
             GameObject transparent = Make("HudGlass", MenuStage + new Vector3(0, 4, 0));
-            transparent.AddComponent<MeshRenderer>();
+            transparent.AddComponent<Renderer>();
             transparent.AddComponent<GUITransparency>();
             Make("AudioVolume", Vector3.zero).AddComponent<AudioVolume>();
             Make("IngameMenue", Vector3.zero).AddComponent<GUIIngameMenue>();
@@ -665,18 +672,18 @@ namespace Host
             GUIStaticShopElements shop = Make("StaticShop", ShopStage).AddComponent<GUIStaticShopElements>();
             shop.StaticGUICamera = DownCamera("ShopCamera", ShopStage, 20);
             shop.StaticShip = Make("ShopShip", ShopStage);
-            shop.StaticShip.AddComponent<MeshRenderer>();
+            shop.StaticShip.AddComponent<Renderer>();
             shop.StaticShip.AddComponent<RotateObject>().rotation_axis = Vector3.up;
             shop.StaticShip.GetComponent<RotateObject>().rotation_speed = 20;
             shop.StaticShip.SetActive(false);
-            shop.ItemSelectionMenue = GuiArea("ItemSelectionMenue", ShopStage + new Vector3(-8, 0, 3), 5);
-            shop.ShipStatus = GuiArea("ShipStatus", ShopStage + new Vector3(8, 0, 3), 5);
-            shop.InstallLeftButton = GuiArea("InstallLeftButton", ShopStage + new Vector3(-10, 0, -6), 1.2f);
-            shop.InstallFrontButton = GuiArea("InstallFrontButton", ShopStage + new Vector3(-6.5f, 0, -6), 1.2f);
-            shop.InstallRightButton = GuiArea("InstallRightButton", ShopStage + new Vector3(-3, 0, -6), 1.2f);
-            shop.UpgradeArmor = GuiArea("UpgradeArmor", ShopStage + new Vector3(3, 0, -6), 1.2f);
-            shop.UpgradeHeatsink = GuiArea("UpgradeHeatsink", ShopStage + new Vector3(6.5f, 0, -6), 1.2f);
-            shop.UpgradeEngine = GuiArea("UpgradeEngine", ShopStage + new Vector3(10, 0, -6), 1.2f);
+            shop.ItemSelectionMenue = GuiArea("ItemSelectionMenue", ShopStage + new Vector3(-7, 0, 3), 13, 16);
+            shop.ShipStatus = GuiArea("ShipStatus", ShopStage + new Vector3(7, 0, 3), 13, 16);
+            shop.InstallLeftButton = GuiArea("InstallLeftButton", ShopStage + new Vector3(-10, 0, -8), 3, 2);
+            shop.InstallFrontButton = GuiArea("InstallFrontButton", ShopStage + new Vector3(-6.5f, 0, -8), 3, 2);
+            shop.InstallRightButton = GuiArea("InstallRightButton", ShopStage + new Vector3(-3, 0, -8), 3, 2);
+            shop.UpgradeArmor = GuiArea("UpgradeArmor", ShopStage + new Vector3(3, 0, -8), 3, 2);
+            shop.UpgradeHeatsink = GuiArea("UpgradeHeatsink", ShopStage + new Vector3(6.5f, 0, -8), 3, 2);
+            shop.UpgradeEngine = GuiArea("UpgradeEngine", ShopStage + new Vector3(10, 0, -8), 3, 2);
             return shop;
         }
         #endregion

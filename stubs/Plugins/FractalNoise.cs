@@ -43,9 +43,12 @@ public class FractalNoise
         float weight = result;
         x *= _lacunarity; y *= _lacunarity;
         int i = 1;
-        for (; weight > 0.001f && i < (int)_octaves; i++)
+        for (; i < (int)_octaves; i++)
         {
+            // Clamped to [0, 1] rather than stopping the loop once the weight is used up, so the
+            // result stays continuous.
             if (weight > 1f) weight = 1f;
+            if (weight < 0f) weight = 0f;
             float signal = (Noise(x, y) + offset) * _exponents[i];
             result += weight * signal;
             weight *= signal;

@@ -21,7 +21,8 @@ public class iTween : MonoBehaviour
 
     private Kind _kind;
     private Hashtable _args;
-    private float _time, _elapsed, _applied;
+    private float _time, _applied;
+    private double _elapsed;
     private EaseType _ease;
     private bool _unscaled, _local, _done;
     private Space _space;
@@ -183,7 +184,8 @@ public class iTween : MonoBehaviour
         if (_done) return;
         if (_kind == Kind.None) { _done = true; Destroy(this); return; }
         _elapsed += _unscaled ? Engine.FixedStep : Time.deltaTime;
-        Step(_elapsed >= _time ? 1f : _elapsed / _time);
+        // A small tolerance so that summed frame steps (50 x 0.02 s) end a 1 s tween on time.
+        Step(_elapsed >= _time - 1e-5 * Math.Max(1.0, _time) ? 1f : (float)(_elapsed / _time));
     }
 
     private void Step(float t)

@@ -1,0 +1,85 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Host;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+    /// <summary>
+    /// Starts the game as the host does, with PlayerPrefs in a fresh file, and drives it.
+    /// </summary>
+    public static class TestGame
+    {
+        public static string Start()
+        {
+            string prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".prefs");
+            Program.Start(prefs);
+            return prefs;
+        }
+
+        /// <summary>
+        /// Starts the game and clicks New Game in the main menu.
+        /// </summary>
+        public static void NewGame()
+        {
+            Start();
+            Click("(N)ew Game");
+            Frames(3);
+        }
+
+        public static void Frames(int count)
+        {
+            Program.Frames(count);
+        }
+
+        public static void Do(string command)
+        {
+            Program.Command(command);
+        }
+
+        public static void Click(string text)
+        {
+            Assert.Contains(GUIRecord.LastFrame, c => c.Text == text);
+            Program.Command("click " + text);
+        }
+
+        public static bool Shows(string text)
+        {
+            return GUIRecord.LastFrame.Any(c => c.Text == text);
+        }
+
+        public static string Screen()
+        {
+            return Program.Screenshot();
+        }
+
+        public static T Find<T>() where T : Component
+        {
+            return Engine.SceneObjects.Select(o => o.GetComponent<T>()).FirstOrDefault(c => c != null);
+        }
+
+        public static T[] FindAll<T>() where T : Component
+        {
+            return Engine.SceneObjects.Select(o => o.GetComponent<T>()).Where(c => c != null).ToArray();
+        }
+
+        public static ObjectPool.PlayerShip Ship()
+        {
+            return (ObjectPool.PlayerShip)GameLogicCoreInterface.PlayerInput.GetPlayerShipReference();
+        }
+
+        /// <summary>
+        /// The combo timer of the score runs in real time.
+        /// </summary>
+        public static void WaitForCombo()
+        {
+            Thread.Sleep(800);
+            Frames(1);
+        }
+    }
+}
