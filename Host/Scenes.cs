@@ -114,16 +114,19 @@ namespace Host
 
         #region Effects
         /// <summary>
-        /// An explosion: damage and push in a radius, a growing shockwave, light, sound and
+        /// An explosion: damage (if any) and push in a radius, a growing shockwave, light, sound and
         /// particles, gone after two seconds.
         /// </summary>
         private static Transform Explosion(string name, float radius, int damage)
         {
             GameObject explosion = Make(name, Vector3.zero);
-            ExplosionDamage explosionDamage = explosion.AddComponent<ExplosionDamage>();
-            explosionDamage.Radius = radius;
-            explosionDamage.Damage = damage;
-            explosionDamage.DamageSource = "player";
+            if (damage > 0)
+            {
+                ExplosionDamage explosionDamage = explosion.AddComponent<ExplosionDamage>();
+                explosionDamage.Radius = radius;
+                explosionDamage.Damage = damage;
+                explosionDamage.DamageSource = "player";
+            }
             ExplosionForce explosionForce = explosion.AddComponent<ExplosionForce>();
             explosionForce.Radius = radius * 2;
             explosionForce.Power = 3;
@@ -553,7 +556,7 @@ namespace Host
             Transform levelBorder, cameraRig, aimCursor, lifeIcon, comboLabel, wormhole, spawnFlash, respawnCountdown, gameOverFlash;
             using (Engine.Assets())
             {
-                Transform explosion = Explosion("AsteroidExplosion", 2, 1);
+                Transform explosion = Explosion("AsteroidExplosion", 2, 0);
                 armoury = BuildArmoury();
                 core.DefaultPlayerShip = ShipPrefab(Wreck(Debris()));
                 StandardAsteroid small = AsteroidPrefab<StandardAsteroid>("SmallAsteroid", 0.8f, 1, 50, explosion);

@@ -68,9 +68,9 @@ namespace Tests
             return Engine.SceneObjects.Select(o => o.GetComponent<T>()).Where(c => c != null).ToArray();
         }
 
-        public static ObjectPool.PlayerShip Ship()
+        public static global::PlayerShip Ship()
         {
-            return (ObjectPool.PlayerShip)GameLogicCoreInterface.PlayerInput.GetPlayerShipReference();
+            return (global::PlayerShip)GameLogicCoreInterface.PlayerInput.GetPlayerShipReference();
         }
 
         /// <summary>

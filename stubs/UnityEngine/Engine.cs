@@ -111,11 +111,7 @@ namespace UnityEngine
         public static void Reset()
         {
             DestroyScene();
-            foreach (GameObject g in assets)
-            {
-                g.destroyed = true;
-                foreach (Component c in g.components) c.destroyed = true;
-            }
+            // Assets stay alive, as in Unity, for the statics of the game that still hold them.
             assets.Clear();
             assetDepth = 0;
             loading = false;
