@@ -74,11 +74,18 @@ namespace Tests
         }
 
         /// <summary>
-        /// The combo timer of the score runs in real time.
+        /// The combo timer of the score runs in real time, on a thread of its own: waits for its
+        /// payout (at most a few seconds), then runs a frame.
         /// </summary>
         public static void WaitForCombo()
         {
-            Thread.Sleep(800);
+            using (ManualResetEventSlim paid = new ManualResetEventSlim())
+            {
+                UnityEditorFassade.ScoreSystem.ScoreChangedEventHandler handler = (sender, e) => paid.Set();
+                GameLogicCoreInterface.Score.ScoreChanged += handler;
+                paid.Wait(5000);
+                GameLogicCoreInterface.Score.ScoreChanged -= handler;
+            }
             Frames(1);
         }
     }

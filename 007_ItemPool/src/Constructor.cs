@@ -12,38 +12,31 @@ namespace ItemPool
 
         public Constructor(List<IItem> weapons, List<IItem> utilityItems)
         {
-            IWeaponsInterface = new Weapons(weapons);
-            IUtilityItemsInterface = new UtilityItems(utilityItems);
+            IWeaponsInterface = new ItemList(weapons);
+            IUtilityItemsInterface = new ItemList(utilityItems);
         }
     }
 
-    internal class Weapons : IWeapons
+    /// <summary>
+    /// A fixed list of items; callers get a copy, so they cannot change it.
+    /// </summary>
+    internal class ItemList : IWeapons, IUtilityItems
     {
-        private readonly List<IItem> _weapons;
+        private readonly List<IItem> _items;
 
-        internal Weapons(List<IItem> weapons)
+        internal ItemList(List<IItem> items)
         {
-            _weapons = weapons;
+            _items = items;
         }
 
         public List<IItem> GetAllWeapons()
         {
-            return new List<IItem>(_weapons);
-        }
-    }
-
-    internal class UtilityItems : IUtilityItems
-    {
-        private readonly List<IItem> _utilityItems;
-
-        internal UtilityItems(List<IItem> utilityItems)
-        {
-            _utilityItems = utilityItems;
+            return new List<IItem>(_items);
         }
 
         public List<IItem> GetAllUtilityItems()
         {
-            return new List<IItem>(_utilityItems);
+            return new List<IItem>(_items);
         }
     }
 }

@@ -48,6 +48,7 @@ namespace UnityEngine
             showCursor = true;
             QualitySettings.SetQualityLevel(0);
             AudioListener.volume = 1f;
+            PlayerPrefs.Unload();
         }
 
         private static Resolution R(int w, int h)
@@ -91,6 +92,9 @@ namespace UnityEngine
 
         private static Dictionary<string, object> _values;
         private static string _loadedFrom;
+
+        // A (re)start of the player reads the values from the file again.
+        internal static void Unload() { _values = null; }
 
         private static Dictionary<string, object> Values
         {
