@@ -26,6 +26,8 @@ namespace Host
                 if (output.Length > 0)
                     Console.WriteLine(output);
             }
+            // The player writes the preferences when it quits.
+            PlayerPrefs.Save();
             return 0;
         }
 
