@@ -316,7 +316,8 @@ namespace Host
             ProjectileBase missile = Projectile("Missile", 4, 6);
             missile.gameObject.AddComponent<ConstantForce>().relativeForce = new Vector3(0, 0, 8);
             missile.gameObject.AddComponent<PropertyTargetSeeking>().TrackingForceMultiplier = 0.3f;
-            missile.gameObject.AddComponent<PropertySelfDestructOnProximityToTarget>().SelfDestructDistance = 1.5f;
+            // Farther than an asteroid's contact distance (1.6 + 0.2), so it blows up before it hits.
+            missile.gameObject.AddComponent<PropertySelfDestructOnProximityToTarget>().SelfDestructDistance = 3;
             missile.gameObject.AddComponent<PropertyExplodeOnSelfDestruct>().Radius = 3;
             missile.gameObject.AddComponent<PropertyEffectOnSelfDestruct>().Effect = smallExplosion;
             PropertyReleaseSubAmmoOnSelfDestruct missileSubAmmo = missile.gameObject.AddComponent<PropertyReleaseSubAmmoOnSelfDestruct>();

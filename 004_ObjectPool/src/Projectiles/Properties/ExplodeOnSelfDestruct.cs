@@ -4,7 +4,7 @@ namespace ObjectPool.Projectiles.Properties
 	{
 		protected override void SetPropertyInfo()
 		{
-			InfoString = "Explodes on impact.\n Explosive Damage: " + ExplosionDamage + "\n Explosion Radius: " + Radius;
+			InfoString = "Explodes on self destruction.\n Explosive Damage: " + ExplosionDamage + "\n Explosion Radius: " + Radius;
 		}
 
 		protected override void SelfDestructEventHandler(SelfDestructEventArgs e)
