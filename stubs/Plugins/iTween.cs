@@ -13,8 +13,7 @@ public class iTween : MonoBehaviour
 {
     public enum EaseType
     {
-        linear, easeInQuad, easeOutQuad, easeInOutQuad, easeInCubic, easeOutCubic, easeInOutCubic,
-        easeInSine, easeOutSine, easeInOutSine, easeInExpo, easeOutExpo, easeInOutExpo
+        linear, easeInOutQuad, easeInOutSine, easeOutExpo
     }
 
     private enum Kind { None, MoveAdd, MoveTo, RotateAdd, ScaleAdd, Punch, Fade, Value }
@@ -254,20 +253,9 @@ public class iTween : MonoBehaviour
     {
         switch (type)
         {
-            case EaseType.easeInQuad: return t * t;
-            case EaseType.easeOutQuad: return t * (2f - t);
             case EaseType.easeInOutQuad: return t < 0.5f ? 2f * t * t : 1f - 2f * (1f - t) * (1f - t);
-            case EaseType.easeInCubic: return t * t * t;
-            case EaseType.easeOutCubic: return 1f - (1f - t) * (1f - t) * (1f - t);
-            case EaseType.easeInOutCubic: return t < 0.5f ? 4f * t * t * t : 1f - 4f * (1f - t) * (1f - t) * (1f - t);
-            case EaseType.easeInSine: return 1f - (float)Math.Cos(t * Math.PI / 2);
-            case EaseType.easeOutSine: return (float)Math.Sin(t * Math.PI / 2);
             case EaseType.easeInOutSine: return (1f - (float)Math.Cos(t * Math.PI)) / 2f;
-            case EaseType.easeInExpo: return t <= 0f ? 0f : (float)Math.Pow(2, 10 * (t - 1));
             case EaseType.easeOutExpo: return 1f - (float)Math.Pow(2, -10 * t);
-            case EaseType.easeInOutExpo:
-                return t < 0.5f ? (t <= 0f ? 0f : (float)Math.Pow(2, 20 * t - 10) / 2f)
-                                : 1f - (float)Math.Pow(2, -20 * t + 10) / 2f;
             default: return t;
         }
     }

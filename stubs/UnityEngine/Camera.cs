@@ -8,10 +8,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float fieldOfView = 60f;     // vertical, in degrees
-        public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
-
-        public float aspect { get { return (float)Screen.width / Screen.height; } }
 
         // Focal length in pixels: half the screen height over tan(half the vertical field of view).
         private float Focal

@@ -9,12 +9,11 @@ namespace UnityEngine
 {
     public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
 
-    public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
+    public enum LogType { Error = 0, Log = 3 }
 
     public static class Debug
     {
         public static void Log(object message) { Emit(Text(message), Trace(), LogType.Log); }
-        public static void LogWarning(object message) { Emit(Text(message), Trace(), LogType.Warning); }
         public static void LogError(object message) { Emit(Text(message), Trace(), LogType.Error); }
 
         internal static void Emit(string message, string stackTrace, LogType type) { Application.Log(message, stackTrace, type); }
@@ -41,12 +40,6 @@ namespace UnityEngine
             _offsets = new Dictionary<string, Vector2>(source._offsets);
         }
 
-        public Vector2 mainTextureOffset
-        {
-            get { Vector2 v; return _offsets.TryGetValue("_MainTex", out v) ? v : Vector2.zero; }
-            set { _offsets["_MainTex"] = value; }
-        }
-
         public void SetTextureOffset(string propertyName, Vector2 offset) { _offsets[propertyName] = offset; }
     }
 
@@ -67,11 +60,6 @@ namespace UnityEngine
                     _own = true;
                 }
                 return _material;
-            }
-            set
-            {
-                _material = value;
-                _own = true;
             }
         }
 
@@ -161,16 +149,12 @@ namespace UnityEngine
 
     public class Texture : Object
     {
-        public int width { get; protected set; }
-        public int height { get; protected set; }
     }
 
     public class Texture2D : Texture
     {
         public Texture2D(int width, int height)
         {
-            this.width = width;
-            this.height = height;
         }
     }
 }

@@ -602,7 +602,6 @@ namespace UnityEngine
 
         public static float time { get { return (float)Engine.now; } }
         public static float deltaTime { get; internal set; }
-        public static float fixedDeltaTime { get { return Engine.FixedStep; } }
 
         public static float timeScale
         {

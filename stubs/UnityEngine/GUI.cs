@@ -12,7 +12,7 @@ namespace UnityEngine
 {
     public enum EventType
     {
-        MouseDown = 0, MouseUp = 1, KeyDown = 4, KeyUp = 5, Repaint = 7, Layout = 8,
+        MouseUp = 1, KeyDown = 4, Repaint = 7, Layout = 8,
         repaint = 7 // Unity's old lowercase name
     }
 
@@ -34,7 +34,6 @@ namespace UnityEngine
         public string text = "";
         public Texture image;
 
-        public GUIContent() { }
         public GUIContent(string text) { this.text = text ?? ""; }
         public GUIContent(Texture image) { this.image = image; }
     }

@@ -21,13 +21,12 @@ namespace UnityEngine
 
     public static class Input
     {
-        // Keys down now, keys that went down / up since the last frame ended (what this frame sees
-        // as GetKeyDown / GetKeyUp), and keys pressed once (they go up when this frame ends).
+        // Keys down now, keys that went down since the last frame ended (what this frame sees as
+        // GetKeyDown), and keys pressed once (they go up when this frame ends).
         private static readonly HashSet<KeyCode> _down = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> _wentDown = new HashSet<KeyCode>();
-        private static readonly HashSet<KeyCode> _wentUp = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> _once = new HashSet<KeyCode>();
-        private static readonly bool[] _mouse = new bool[3], _mouseWentDown = new bool[3], _mouseWentUp = new bool[3];
+        private static readonly bool[] _mouse = new bool[3], _mouseWentDown = new bool[3];
         private static Vector3 _mousePosition, _lastMousePosition;
 
         // Named virtual buttons ("UseItem1" -> keys), filled by the host as Unity's input manager
@@ -37,31 +36,29 @@ namespace UnityEngine
         // Host hooks, called between frames; the next frame sees their effect.
         public static void Press(KeyCode key) { Hold(key); _once.Add(key); }
         public static void Hold(KeyCode key) { if (_down.Add(key)) _wentDown.Add(key); _once.Remove(key); }
-        public static void Release(KeyCode key) { if (_down.Remove(key)) _wentUp.Add(key); _once.Remove(key); }
+        public static void Release(KeyCode key) { _down.Remove(key); _once.Remove(key); }
         public static void SetMousePosition(Vector3 screenPoint) { _mousePosition = screenPoint; }
 
         public static void SetMouseButton(int button, bool down)
         {
             if (_mouse[button] == down) return;
             _mouse[button] = down;
-            if (down) _mouseWentDown[button] = true; else _mouseWentUp[button] = true;
+            if (down) _mouseWentDown[button] = true;
         }
 
         internal static void EndFrame()
         {
             _wentDown.Clear();
-            _wentUp.Clear();
-            foreach (KeyCode k in _once) { _down.Remove(k); _wentUp.Add(k); }
+            foreach (KeyCode k in _once) _down.Remove(k);
             _once.Clear();
             Array.Clear(_mouseWentDown, 0, 3);
-            Array.Clear(_mouseWentUp, 0, 3);
             _lastMousePosition = _mousePosition;
         }
 
         internal static void Reset()
         {
-            _down.Clear(); _wentDown.Clear(); _wentUp.Clear(); _once.Clear();
-            Array.Clear(_mouse, 0, 3); Array.Clear(_mouseWentDown, 0, 3); Array.Clear(_mouseWentUp, 0, 3);
+            _down.Clear(); _wentDown.Clear(); _once.Clear();
+            Array.Clear(_mouse, 0, 3); Array.Clear(_mouseWentDown, 0, 3);
             _mousePosition = _lastMousePosition = Vector3.zero;
         }
 
@@ -70,10 +67,7 @@ namespace UnityEngine
 
         public static bool GetKey(KeyCode key) { return _down.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return _wentDown.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return _wentUp.Contains(key); }
-        public static bool GetKey(string name) { return GetKey(ParseKey(name)); }
         public static bool GetKeyDown(string name) { return GetKeyDown(ParseKey(name)); }
-        public static bool GetKeyUp(string name) { return GetKeyUp(ParseKey(name)); }
 
         public static float GetAxis(string axisName) { return GetAxisRaw(axisName); }
 
@@ -97,9 +91,7 @@ namespace UnityEngine
             return v;
         }
 
-        public static bool GetButton(string buttonName) { return Button(buttonName, _mouse, _down); }
         public static bool GetButtonDown(string buttonName) { return Button(buttonName, _mouseWentDown, _wentDown); }
-        public static bool GetButtonUp(string buttonName) { return Button(buttonName, _mouseWentUp, _wentUp); }
 
         private static bool Button(string buttonName, bool[] mouse, HashSet<KeyCode> keys)
         {

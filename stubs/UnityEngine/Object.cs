@@ -20,12 +20,6 @@ namespace UnityEngine
                 Component c = this as Component;
                 return (object)c != null && (object)c._gameObject != null ? c._gameObject._name : _name;
             }
-            set
-            {
-                Component c = this as Component;
-                if ((object)c != null && (object)c._gameObject != null) c._gameObject._name = value;
-                else _name = value;
-            }
         }
 
         public static Object Instantiate(Object original) { return Engine.Clone(original, false, Vector3.zero, Quaternion.identity); }
@@ -161,12 +155,6 @@ namespace UnityEngine
         public Component GetComponent(Type type) { return _gameObject.GetComponent(type); }
         public T[] GetComponents<T>() { return _gameObject.GetComponents<T>(); }
 
-        public void SendMessage(string methodName, object value = null,
-                                SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            _gameObject.SendMessage(methodName, value, options);
-        }
-
         public Rigidbody rigidbody { get { return _gameObject.rigidbody; } }
         public Collider collider { get { return _gameObject.collider; } }
         public Renderer renderer { get { return _gameObject.renderer; } }
@@ -204,7 +192,6 @@ namespace UnityEngine
             Engine.AddInvoke(this, methodName, time, Math.Max(0f, repeatRate));
         }
 
-        public void CancelInvoke() { Engine.CancelInvokes(this, null); }
         public void CancelInvoke(string methodName) { Engine.CancelInvokes(this, methodName); }
         public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
 

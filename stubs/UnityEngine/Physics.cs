@@ -12,10 +12,9 @@ namespace UnityEngine
     [Flags]
     public enum RigidbodyConstraints
     {
-        None = 0,
-        FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
+        FreezePositionY = 4,
         FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
-        FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+        FreezeRotation = 112
     }
 
     public class Rigidbody : Component
@@ -44,7 +43,6 @@ namespace UnityEngine
         }
 
         public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-        public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
         public Vector3 worldCenterOfMass { get { return transform.position; } }
 
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
@@ -118,9 +116,7 @@ namespace UnityEngine
             velocity *= Mathf.Clamp01(1f - drag * dt);
             angularVelocity *= Mathf.Clamp01(1f - angularDrag * dt);
             if (angularVelocity.magnitude > maxAngularVelocity) angularVelocity = angularVelocity.normalized * maxAngularVelocity;
-            if ((constraints & RigidbodyConstraints.FreezePositionX) != 0) velocity.x = 0f;
             if ((constraints & RigidbodyConstraints.FreezePositionY) != 0) velocity.y = 0f;
-            if ((constraints & RigidbodyConstraints.FreezePositionZ) != 0) velocity.z = 0f;
             if ((constraints & RigidbodyConstraints.FreezeRotationX) != 0) angularVelocity.x = 0f;
             if ((constraints & RigidbodyConstraints.FreezeRotationY) != 0) angularVelocity.y = 0f;
             if ((constraints & RigidbodyConstraints.FreezeRotationZ) != 0) angularVelocity.z = 0f;
@@ -177,17 +173,15 @@ namespace UnityEngine
 
         // The nearest point of the shape to p (p itself when inside).
         internal abstract Vector3 ClosestPoint(Vector3 p);
-        internal abstract bool Contains(Vector3 p);
-        // Entry distance and surface normal of a ray from outside; false when it misses or starts inside.
-        internal abstract bool RayEntry(Ray ray, out float distance, out Vector3 normal);
+        // Entry distance of a ray from outside; false when it misses or starts inside.
+        internal abstract bool RayEntry(Ray ray, out float distance);
 
         public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
         {
             hitInfo = new RaycastHit();
             float d;
-            Vector3 n;
-            if (!RayEntry(ray, out d, out n) || d > maxDistance) return false;
-            hitInfo = new RaycastHit(ray.GetPoint(d), n, d, this);
+            if (!RayEntry(ray, out d) || d > maxDistance) return false;
+            hitInfo = new RaycastHit(ray.GetPoint(d), d);
             return true;
         }
     }
@@ -220,12 +214,9 @@ namespace UnityEngine
             return d.sqrMagnitude <= r * r ? p : c + d.normalized * r;
         }
 
-        internal override bool Contains(Vector3 p) { float r = WorldRadius; return (p - WorldCenter).sqrMagnitude < r * r; }
-
-        internal override bool RayEntry(Ray ray, out float distance, out Vector3 normal)
+        internal override bool RayEntry(Ray ray, out float distance)
         {
             distance = 0f;
-            normal = Vector3.zero;
             Vector3 c = WorldCenter, o = ray.origin - c;
             float r = WorldRadius;
             if (o.sqrMagnitude < r * r) return false;
@@ -235,7 +226,6 @@ namespace UnityEngine
             float t = -b - (float)Math.Sqrt(disc);
             if (t < 0f) return false;
             distance = t;
-            normal = (ray.GetPoint(t) - c).normalized;
             return true;
         }
     }
@@ -278,23 +268,21 @@ namespace UnityEngine
             return transform.TransformPoint(center) + transform.rotation * l;
         }
 
-        internal override bool Contains(Vector3 p)
+        internal bool Contains(Vector3 p)
         {
             Vector3 l = ToLocal(p), h = HalfSize;
             return Math.Abs(l.x) < h.x && Math.Abs(l.y) < h.y && Math.Abs(l.z) < h.z;
         }
 
-        internal override bool RayEntry(Ray ray, out float distance, out Vector3 normal)
+        internal override bool RayEntry(Ray ray, out float distance)
         {
             distance = 0f;
-            normal = Vector3.zero;
             if (Contains(ray.origin)) return false;
             Quaternion inv = Quaternion.Inverse(transform.rotation);
             Vector3 o = ToLocal(ray.origin), d = inv * ray.direction, h = HalfSize;
             float[] os = { o.x, o.y, o.z }, ds = { d.x, d.y, d.z }, hs = { h.x, h.y, h.z };
             float tmin = 0f, tmax = float.MaxValue;
             int axis = -1;
-            float sign = 0f;
             for (int i = 0; i < 3; i++)
             {
                 if (Math.Abs(ds[i]) < 1e-9f)
@@ -303,77 +291,54 @@ namespace UnityEngine
                     continue;
                 }
                 float t1 = (-hs[i] - os[i]) / ds[i], t2 = (hs[i] - os[i]) / ds[i];
-                float s = -1f;
-                if (t1 > t2) { float x = t1; t1 = t2; t2 = x; s = 1f; }
-                if (t1 > tmin) { tmin = t1; axis = i; sign = s; }
+                if (t1 > t2) { float x = t1; t1 = t2; t2 = x; }
+                if (t1 > tmin) { tmin = t1; axis = i; }
                 if (t2 < tmax) tmax = t2;
                 if (tmin > tmax) return false;
             }
             if (axis < 0) return false;
-            Vector3 local = axis == 0 ? new Vector3(sign, 0f, 0f) : axis == 1 ? new Vector3(0f, sign, 0f) : new Vector3(0f, 0f, sign);
             distance = tmin;
-            normal = transform.rotation * local;
             return true;
         }
     }
 
     public struct RaycastHit
     {
-        private Vector3 _point, _normal;
+        private Vector3 _point;
         private float _distance;
-        private Collider _collider;
 
-        internal RaycastHit(Vector3 point, Vector3 normal, float distance, Collider collider)
+        internal RaycastHit(Vector3 point, float distance)
         {
             _point = point;
-            _normal = normal;
             _distance = distance;
-            _collider = collider;
         }
 
         public Vector3 point { get { return _point; } }
-        public Vector3 normal { get { return _normal; } }
         public float distance { get { return _distance; } }
-        public Collider collider { get { return _collider; } }
-        public Rigidbody rigidbody { get { return (object)_collider == null ? null : _collider.attachedRigidbody; } }
-
-        public Transform transform
-        {
-            get
-            {
-                if ((object)_collider == null) return null;
-                Rigidbody r = _collider.attachedRigidbody;
-                return (object)r != null ? r.transform : _collider.transform;
-            }
-        }
     }
 
     public struct ContactPoint
     {
         private Vector3 _point, _normal;
-        private Collider _this, _other;
+        private Collider _this;
 
-        internal ContactPoint(Vector3 point, Vector3 normal, Collider thisCollider, Collider otherCollider)
+        internal ContactPoint(Vector3 point, Vector3 normal, Collider thisCollider)
         {
             _point = point;
             _normal = normal;
             _this = thisCollider;
-            _other = otherCollider;
         }
 
         public Vector3 point { get { return _point; } }
         public Vector3 normal { get { return _normal; } }       // from the other collider towards this one
         public Collider thisCollider { get { return _this; } }
-        public Collider otherCollider { get { return _other; } }
     }
 
     // What one side of a collision gets: everything describes the other side.
     public class Collision
     {
         public Vector3 relativeVelocity { get; internal set; }
-        public Rigidbody rigidbody { get; internal set; }
         public Collider collider { get; internal set; }
-        public Transform transform { get; internal set; }
         public GameObject gameObject { get; internal set; }
         public ContactPoint[] contacts { get; internal set; }
     }
@@ -577,11 +542,9 @@ namespace UnityEngine
                 arg = new Collision
                 {
                     relativeVelocity = w - v,
-                    rigidbody = theirs,
                     collider = other,
-                    transform = (object)theirs != null ? theirs.transform : other.transform,
                     gameObject = other._gameObject,
-                    contacts = phase == "Exit" ? new ContactPoint[0] : new[] { new ContactPoint(point, normal, self, other) }
+                    contacts = phase == "Exit" ? new ContactPoint[0] : new[] { new ContactPoint(point, normal, self) }
                 };
             }
             string message = (trigger ? "OnTrigger" : "OnCollision") + phase;

@@ -2,7 +2,6 @@
 // the other stand-in parts call. Left-handed, y up, z forward; Euler angles in degrees, applied
 // z, then x, then y. A default all-zero quaternion acts as the identity everywhere here.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -165,11 +164,6 @@ namespace UnityEngine
             Vector3 u = new Vector3(q.x, q.y, q.z);
             Vector3 t = Vector3.Cross(u, v) * 2f;
             return v + t * q.w + Vector3.Cross(u, t);
-        }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w);
         }
     }
 }
