@@ -84,6 +84,8 @@ namespace Host
                             rest = rest.Substring(0, hash);
                         else
                             occurrence = 1;
+                        if (!GUIRecord.LastFrame.Any(c => c.Text == rest))
+                            return "? nothing on the screen reads \"" + rest + "\"";
                         GUIRecord.Click(rest, occurrence - 1);
                         Frames(1);
                         return "";
