@@ -359,7 +359,7 @@ namespace UnityEngine
         internal static void CancelInvokes(MonoBehaviour target, string name)
         {
             foreach (Invocation i in invokes)
-                if (ReferenceEquals(i.target, target) && (name == null || i.name == name)) i.cancelled = true;
+                if (ReferenceEquals(i.target, target) && i.name == name) i.cancelled = true;
         }
 
         internal static bool IsInvoking(MonoBehaviour target, string name)
