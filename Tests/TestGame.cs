@@ -53,11 +53,6 @@ namespace Tests
             return GUIRecord.LastFrame.Any(c => c.Text == text);
         }
 
-        public static string Screen()
-        {
-            return Program.Screenshot();
-        }
-
         public static T Find<T>() where T : Component
         {
             return Engine.SceneObjects.Select(o => o.GetComponent<T>()).FirstOrDefault(c => c != null);
