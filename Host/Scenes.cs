@@ -310,6 +310,8 @@ namespace Host
             PropertyReleaseSubAmmoOnObjectHit clusterHit = cluster.gameObject.AddComponent<PropertyReleaseSubAmmoOnObjectHit>();
             clusterHit.SubAmmo = pellet;
             clusterHit.NumberOfProjectiles = 4;
+            // The thrust that MissileSeekTarget holds back at first, then steers toward its target.
+            cluster.gameObject.AddComponent<ConstantForce>().relativeForce = new Vector3(0, 0, 8);
             cluster.gameObject.AddComponent<MissileSeekTarget>().ProjectileReference = cluster;
             armoury.ClusterBomb = Weapon<GenericProjectileWeapon>("Cluster Bomb", 1200, 20, "Bursts into pellets.", cluster.transform);
 
@@ -679,6 +681,9 @@ namespace Host
             shop.StaticShip.AddComponent<Renderer>();
             shop.StaticShip.AddComponent<RotateObject>().rotation_axis = Vector3.up;
             shop.StaticShip.GetComponent<RotateObject>().rotation_speed = 20;
+            // The shop pauses the game: the ship turns through iTween, which takes a rigidbody.
+            shop.StaticShip.GetComponent<RotateObject>().ignoreTimescale = true;
+            shop.StaticShip.AddComponent<Rigidbody>();
             shop.StaticShip.SetActive(false);
             shop.ItemSelectionMenue = GuiArea("ItemSelectionMenue", ShopStage + new Vector3(-7, 0, 3), 13, 16);
             shop.ShipStatus = GuiArea("ShipStatus", ShopStage + new Vector3(7, 0, 3), 13, 16);

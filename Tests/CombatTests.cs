@@ -81,13 +81,13 @@ namespace Tests
             TestGame.Frames(1);
             Assert.Equal(28, bolt.velocity.z, 1);
 
-            TestGame.Do("press 1");
+            TestGame.Do("press 3");
             GameObject[] pellets = Clones("Pellet");
             Assert.Equal(5, pellets.Length);
             Assert.All(pellets, p => Assert.True(p.transform.eulerAngles.y <= 15 || p.transform.eulerAngles.y >= 345));
             Assert.True(pellets.Select(p => p.transform.eulerAngles.y).Distinct().Count() > 1);
 
-            TestGame.Do("press 3");
+            TestGame.Do("press 1");
             Assert.Single(Clones("Rocket"));
             TestGame.Frames(8);
             Assert.Equal(2, Clones("Rocket").Length);
@@ -104,9 +104,9 @@ namespace Tests
             IItem launcher = TestGame.FindAll<GenericMultiProjectileWeapon>().Single(w => w.Name == "Rocket Salvo");
             for (int burst = 1; burst <= 6; burst++)
             {
-                TestGame.Do("press 3");
+                TestGame.Do("press 1");
                 Assert.Equal(burst > 5, launcher.Ready);
-                TestGame.Do("press 3");
+                TestGame.Do("press 1");
                 TestGame.Frames(20);
                 Assert.True(launcher.Ready);
                 Assert.Equal(Math.Min(burst, 5) * 3, spawned.Count(n => n == "Rocket(Clone)"));
@@ -114,7 +114,7 @@ namespace Tests
 
             ship.AddItem(Item("Laser"), ShipItemSlot.left);
             for (int i = 0; i < 4; i++)
-                TestGame.Do("press 1 2");
+                TestGame.Do("press 3 2");
             Assert.Equal(5, spawned.Count(n => n == "LaserBolt(Clone)"));
             float heat = ship.HeatLevel;
             TestGame.Do("press 1 2 3");
@@ -202,7 +202,7 @@ namespace Tests
         {
             global::PlayerShip ship = Game();
             ship.AddItem(Item("Mine Layer"), ShipItemSlot.left);
-            TestGame.Do("press 1");
+            TestGame.Do("press 3");
             GameObject mine = Clones("Mine").Single();
             for (int i = 0; i < 200 && mine; i++)
                 TestGame.Frames(1);
@@ -385,7 +385,7 @@ namespace Tests
             global::PlayerShip ship = Game();
             GUIStatusSigns signs = TestGame.Find<GUIStatusSigns>();
             ship.AddHeat(95);
-            TestGame.Do("press 3");
+            TestGame.Do("press 1");
             TestGame.Frames(16);
             Assert.True(ship.HeatLevel > ship.MaxHeatLevel);
             Assert.True(signs.audio.isPlaying);
@@ -427,7 +427,7 @@ namespace Tests
         {
             Game();
             Park(Rock(0), Near(0, 5));
-            TestGame.Do("press 3");
+            TestGame.Do("press 1");
             GameObject explosion = null;
             for (int i = 0; i < 30 && explosion == null; i++)
             {

@@ -64,7 +64,8 @@ public class GUIEnterNameForHighscore : MonoBehaviour {
     }
     
 	void LateUpdate () {
-		if (!_lifesDepleted)
+		// The hotkeys belong to the submitted screen: before that, N and H are letters of the name.
+		if (!_lifesDepleted || !_playerNameInputFinished)
 		{
 			return;
 		}

@@ -57,6 +57,32 @@ public class GUITopLeft : MonoBehaviour {
 		_score.ScoreComboNewPointsAdded += ScoreComboNewPointsAddedEventHandler;
 	}
 	
+	/// <summary>
+	/// Counts this game's deaths and kills of mission-critical objects for the d/k ratio.
+	/// </summary>
+	private void OnEnable () {
+		Messenger<LifePointsDepletedEventArgs>.AddListener("PlayerShipDestroyed", ShipDestroyedEventHandler);
+		Messenger<object, Level.LevelObjectDestroyedEventArgs>.AddListener("LevelObjectDestroyed", LevelObjectDestroyedEventHandler);
+	}
+
+	private void OnDisable () {
+		Messenger<LifePointsDepletedEventArgs>.RemoveListener("PlayerShipDestroyed", ShipDestroyedEventHandler);
+		Messenger<object, Level.LevelObjectDestroyedEventArgs>.RemoveListener("LevelObjectDestroyed", LevelObjectDestroyedEventHandler);
+	}
+
+	void ShipDestroyedEventHandler (LifePointsDepletedEventArgs e)
+	{
+		_death++;
+	}
+
+	void LevelObjectDestroyedEventHandler (object sender, Level.LevelObjectDestroyedEventArgs e)
+	{
+		if (e.LevelObject.IsMissionCritical)
+		{
+			_kill++;
+		}
+	}
+
 	void ScoreComboNewPointsAddedEventHandler (object sender, ScoreComboEventArgs e)
 	{
 		_tempScore = e.NewTempScoreValue;
@@ -162,12 +188,6 @@ public class GUITopLeft : MonoBehaviour {
 	/// </summary>
 	private void GUIDrawDeathKillRatio()
 	{
-		if (Event.current.type == EventType.Layout)
-		{
-			// These are fixed values, not read from the game.
-			_death = 3;
-			_kill = 9;
-		}
 		GUILayout.Label("d/k = "+_death+"/"+_kill,new GUILayoutOption[0]);
 	}
 	/// <summary>

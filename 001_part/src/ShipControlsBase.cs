@@ -161,16 +161,16 @@ public class ShipControlsBase : MonoBehaviour
         // component while it lingers.
         UnregisterEventHandlers();
         _shipDestroyed = true;
-        Messenger<ObjectPool.LifePointsDepletedEventArgs>.Broadcast("PlayerShipDestroyed", e);
         _deaths++;
         _lifesRemaining--;
-        Messenger<int>.Broadcast("GUIUpdateLifes", _lifesRemaining);
-        // The last life ends the game instead of a respawn.
+        // The last life ends the game instead of a respawn; it is told before the ship's
+        // destruction, so that no respawn effect starts.
         if (_lifesRemaining <= 0)
-        {
             Messenger.Broadcast("PlayerLifesDepleted");
+        Messenger<ObjectPool.LifePointsDepletedEventArgs>.Broadcast("PlayerShipDestroyed", e);
+        Messenger<int>.Broadcast("GUIUpdateLifes", _lifesRemaining);
+        if (_lifesRemaining <= 0)
             return;
-        }
         // Invoke finds the method by name, so renaming it stops respawning. The delay is scaled by
         // Time.timeScale.
         Invoke("RespawnDelayElapsedEventHandler", RespawnDelayInSeconds);

@@ -57,10 +57,10 @@ public class ShipControlsKeyboard : ShipControlsBase {
                 _rotateLeft = true;
             }
 
-            // Button names and slots do not line up one to one: UseItem1 maps to Slot2 and
-            // UseItem2 to Slot1.
+            // Button names and slots do not line up one to one: as in the shop, UseItem1 maps to the
+            // right slot, UseItem2 to the front and UseItem3 to the left.
             if (Input.GetButtonDown("UseItem1")) {
-                GameLogicCoreInterface.PlayerInput.UseItem(ShipItemSlot.left);
+                GameLogicCoreInterface.PlayerInput.UseItem(ShipItemSlot.right);
             }
 
             if (Input.GetButtonDown("UseItem2")) {
@@ -68,7 +68,7 @@ public class ShipControlsKeyboard : ShipControlsBase {
             }
 
             if (Input.GetButtonDown("UseItem3")) {
-                GameLogicCoreInterface.PlayerInput.UseItem(ShipItemSlot.right);
+                GameLogicCoreInterface.PlayerInput.UseItem(ShipItemSlot.left);
             }
         }
     }

@@ -22,7 +22,7 @@ public class ShipControlsMouse : ShipControlsBase
     private Transform _mouseCursor;
     private Transform _aimCursor;
     /// <summary>
-    /// Alternates Fire2 between Slot3 and Slot2 on each press.
+    /// Alternates Fire2 between the left and right slots on each press.
     /// </summary>
     private bool _inputToggleFlag = false;
     private float lastTapTime = 0;
@@ -30,6 +30,7 @@ public class ShipControlsMouse : ShipControlsBase
 	private float overheatResetTimer = 0;
 	private float engineResetTime = 0.5f;
 	private bool doubleTabReady = false;
+	private bool sideBoostLocked = false;
     #endregion
 
     #region Event Handling
@@ -119,14 +120,14 @@ public class ShipControlsMouse : ShipControlsBase
         // first taps.
         if(Time.time > lastTapTime + doubleTapTime)
 			doubleTabReady = false;
-		// Overheat clears only after all direction keys have been released for engineResetTime,
-		// e.g. 0.5 s after release.
+		// The side boost's lockout clears only after all direction keys have been released for
+		// engineResetTime, e.g. 0.5 s after release.
 		if(Input.GetAxisRaw("Horizontal") == 0 && Input.GetAxisRaw("Vertical") == 0){
-	        if(_shipOverheated && overheatResetTimer == 0)
+	        if(sideBoostLocked && overheatResetTimer == 0)
 				overheatResetTimer = Time.time;
 			if(Time.time > overheatResetTimer + engineResetTime)
 			{
-		        _shipOverheated = false;
+		        sideBoostLocked = false;
 				overheatResetTimer = 0;
 			}
         }
@@ -134,7 +135,7 @@ public class ShipControlsMouse : ShipControlsBase
 
         
 
-        if (!_shipOverheated) {
+        if (!_shipOverheated && !sideBoostLocked) {
 
             if (Input.GetAxisRaw("Vertical") > 0) {
                 _thrustDirection = 1;
@@ -153,10 +154,10 @@ public class ShipControlsMouse : ShipControlsBase
 					if(doubleTabReady)
 					{
 						// Second tap within the window: one boost of 400 on that side, then the
-						// ship counts as overheated until the keys are released long enough.
+						// controls stay locked until the keys are released long enough.
 						GameLogicCoreInterface.PlayerInput.FireEngine(400, _thrustDirection, false);
 						_thrustDirection = 0;
-						_shipOverheated = true;
+						sideBoostLocked = true;
 						doubleTabReady = false;
 					}
 				}else{
@@ -175,7 +176,7 @@ public class ShipControlsMouse : ShipControlsBase
 					{
 						GameLogicCoreInterface.PlayerInput.FireEngine(400, _thrustDirection, false);
 						_thrustDirection = 0;
-						_shipOverheated = true;
+						sideBoostLocked = true;
 						doubleTabReady = false;
 					}
 				}else{
@@ -192,7 +193,7 @@ public class ShipControlsMouse : ShipControlsBase
 			}
 
             if (Input.GetButtonDown("UseItem1")) {
-                GameLogicCoreInterface.PlayerInput.UseItem(ShipItemSlot.left);
+                GameLogicCoreInterface.PlayerInput.UseItem(ShipItemSlot.right);
             }
 
             if (Input.GetButtonDown("UseItem2")) {
@@ -200,7 +201,7 @@ public class ShipControlsMouse : ShipControlsBase
             }
 
             if (Input.GetButtonDown("UseItem3")) {
-                GameLogicCoreInterface.PlayerInput.UseItem(ShipItemSlot.right);
+                GameLogicCoreInterface.PlayerInput.UseItem(ShipItemSlot.left);
             }
 
             // Mouse buttons are ignored over GUI buttons so that clicking the HUD does not also
@@ -213,10 +214,10 @@ public class ShipControlsMouse : ShipControlsBase
                 if (Input.GetButtonDown("Fire2")) {
                     if (_inputToggleFlag) {
                         _inputToggleFlag = false;
-                        GameLogicCoreInterface.PlayerInput.UseItem(ShipItemSlot.left);
+                        GameLogicCoreInterface.PlayerInput.UseItem(ShipItemSlot.right);
                     } else {
                         _inputToggleFlag = true;
-                        GameLogicCoreInterface.PlayerInput.UseItem(ShipItemSlot.right);
+                        GameLogicCoreInterface.PlayerInput.UseItem(ShipItemSlot.left);
                     }
                 }
             }
@@ -239,7 +240,7 @@ public class ShipControlsMouse : ShipControlsBase
 
         _directionToMouse = _mousePosition - _playerShipTransform.position;
 
-        if (!_shipOverheated) {
+        if (!_shipOverheated && !sideBoostLocked) {
             float angleToFace = _playerShipTransform.forward.GetAngleToFaceTarget(_directionToMouse, Vector3.up);
             // The dead zone stops jitter when the ship is almost facing the cursor.
             if (Mathf.Abs(angleToFace) > MouseDeadZone) {

@@ -128,7 +128,7 @@ namespace ObjectPool {
 			
 			// This adds onto whatever MaxSpeedOfRigidbody already holds, so each upgrade counts
 			// again every time this runs. With 2 engine upgrades and an update value of 10, every
-			// call raises it by 20, including the call from ResetUpgrades.
+			// call raises it by 20; ResetUpgrades takes that off before it runs this.
 			MaxSpeedOfRigidbody += (_numberOfEngineUpgrades * MainEngineThrustUpdateValue);
 			
 			if(GameObjectReference() != null) {
@@ -480,10 +480,11 @@ namespace ObjectPool {
 		}
 		
 		/// <summary>
-		/// This resets only the static values and counters. MaxSpeedOfRigidbody is not reduced, and
-		/// the lifepoints go back to the initial armor value.
+		/// This resets the static values and counters, and takes the engine upgrades' speed off
+		/// MaxSpeedOfRigidbody; the lifepoints go back to the initial armor value.
 		/// </summary>
 		public void ResetUpgrades() {
+			MaxSpeedOfRigidbody -= _numberOfEngineUpgrades * MainEngineThrustUpdateValue;
 			// by setting this variable here to true
 			// we also cause another variable-initialization (see above)
 			_initializeUpgradesWithDefaultValues = true;

@@ -64,10 +64,10 @@ namespace UnityEditorFassade
 
         private void LevelObjectDestroyedEventHandler(object sender, LevelObjectDestroyedEventArgs e)
         {
-            AddScore(e.LevelObject.PointsValue);
-            // The position is stored after AddScore has run, so the combo event raised inside
-            // AddScore reports the previous kill's position.
+            // The position is stored before AddScore runs, so the combo event raised inside
+            // AddScore reports this kill's position.
             _positionOfLastScoreAdd = e.LastPosition;
+            AddScore(e.LevelObject.PointsValue);
         }
         #endregion
         #region Constructor

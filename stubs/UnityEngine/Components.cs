@@ -120,16 +120,26 @@ namespace UnityEngine
         public Vector3 localVelocity;
         public Vector3 worldVelocity;
         private Particle[] _particles = new Particle[0];
+        private float _aged;    // the game time the energies were last run down to
 
         // A copy: write it back to change the particles.
         public Particle[] particles
         {
-            get { return (Particle[])_particles.Clone(); }
-            set { _particles = value == null ? new Particle[0] : (Particle[])value.Clone(); }
+            get { Age(); return (Particle[])_particles.Clone(); }
+            set { _particles = value == null ? new Particle[0] : (Particle[])value.Clone(); _aged = Time.time; }
+        }
+
+        // A particle's energy runs down with the game time; a spent particle is dropped.
+        private void Age()
+        {
+            for (int i = 0; i < _particles.Length; i++) _particles[i].energy -= Time.time - _aged;
+            _aged = Time.time;
+            _particles = Array.FindAll(_particles, p => p.energy > 0f);
         }
 
         public void Emit()
         {
+            Age();
             int old = _particles.Length;
             Array.Resize(ref _particles, old + EmitCount);
             Vector3 at = transform.position;

@@ -106,6 +106,7 @@ namespace UnityEngine
         }
 
         // One KeyDown event per character, for the focused text field. '\b' deletes, '\n' is Return.
+        // As in Unity, each character's key is also pressed to Input in that frame.
         public static void Type(string text)
         {
             foreach (char ch in text ?? "")
@@ -118,6 +119,7 @@ namespace UnityEngine
                 else if (c == '\b') key = KeyCode.Backspace;
                 else if (c == '\n' || c == '\r') key = KeyCode.Return;
                 GUIFrame.Queue(EventType.KeyDown, key, c == '\r' ? '\n' : ch, null);
+                if (key != KeyCode.None) Input.Press(key);
             }
         }
 
