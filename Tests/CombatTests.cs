@@ -341,12 +341,17 @@ namespace Tests
             Assert.True(TestGame.Shows("Score: 0 + 100"));
 
             GameObject[] small = Clones("SmallAsteroid");
-            Park(small[0].transform, Near(0, 4));
-            Park(small[1].transform, Near(0, 7));
+            Vector3[] kills = { Near(0, 4), Near(0, 7) };
+            Park(small[0].transform, kills[0]);
+            Park(small[1].transform, kills[1]);
             TestGame.Do("press 2");
             TestGame.Do("press 2");
             TestGame.Frames(20);
-            Assert.Equal(new[] { "2x", "3x" }, TestGame.FindAll<GUIPointsMultiplier>().Select(m => m.Text.text));
+            GUIPointsMultiplier[] labels = TestGame.FindAll<GUIPointsMultiplier>();
+            Assert.Equal(new[] { "2x", "3x" }, labels.Select(m => m.Text.text));
+            // Each label shows at the kill that made the combo, drifting along z since.
+            for (int i = 0; i < 2; i++)
+                Assert.InRange((labels[i].transform.position - kills[i]).magnitude, 0, 0.8f);
             Assert.True(TestGame.Shows("Score: 0 + 600"));
 
             TestGame.WaitForCombo();

@@ -172,6 +172,28 @@ namespace Tests
         }
 
         [Fact]
+        public void MouseSchemeOverheatHoldsTheControlsUntilCooledThoughTheKeysRest()
+        {
+            NewGame(1);
+            Ship ship = ParkAsteroids();
+            GUIStatusSigns signs = TestGame.Find<GUIStatusSigns>();
+            ship.AddHeat(140);
+            Do("frames 30");
+            Assert.True(ship.HeatLevel > ship.MaxHeatLevel && signs.audio.isPlaying);
+
+            // The keys have rested past the side boost's half second: still no thrust, no shot.
+            Do("hold w", "press 2", "frames 10", "release w");
+            Assert.DoesNotContain(Engine.SceneObjects, o => o.name == "LaserBolt(Clone)");
+            Assert.InRange(ship.rigidbody.velocity.magnitude, 0, 0.01f);
+
+            Do("frames 150");
+            Assert.True(ship.HeatLevel < ship.MaxHeatLevel);
+            Assert.False(signs.audio.isPlaying);
+            Do("hold w", "frames 10");
+            Assert.True(Vector3.Dot(ship.rigidbody.velocity, ship.transform.forward) > 1);
+        }
+
+        [Fact]
         public void ClearedLevelMakesWayForABiggerOneWithMoreAndHarderAsteroids()
         {
             NewGame(0);

@@ -32,8 +32,11 @@ namespace Tests
             TestGame.NewGame();
             global::PlayerShip first = TestGame.Ship();
             Assert.Equal(3, LifeIcons());
+            Assert.True(TestGame.Shows("d/k = 0/0"));
+            TestGame.FindAll<StandardAsteroid>()[0].ApplyDamage(new Hashtable { { "amount", 10 } });
 
             DestroyShip();
+            Assert.True(TestGame.Shows("d/k = 1/1"));
             Assert.True(first == null);
             Assert.Contains(Engine.SceneObjects, o => o.name.StartsWith("ShipDeathEffect"));
             TestGame.Frames(140);
@@ -58,6 +61,8 @@ namespace Tests
             for (int life = 0; life < 3; life++)
             {
                 DestroyShip();
+                // No respawn countdown on the last death.
+                Assert.Equal(life < 2, Engine.SceneObjects.Any(o => o.name == "RespawnCountdown(Clone)"));
                 TestGame.Frames(160);
             }
             Assert.True(TestGame.Ship() == null);
@@ -67,14 +72,16 @@ namespace Tests
             TestGame.Do("press e");
             Assert.False(TestGame.Find<GUIShop>().Visible);
 
-            TestGame.Do("type Ada");
+            // N and H are letters of the name until it is submitted; then N starts a new game.
+            TestGame.Do("type Nina Hugo");
             TestGame.Do("press return");
-            Assert.True(TestGame.Shows("Score for Ada successfully submitted."));
-            Assert.Equal(("Ada", 100), (HighscoreSource.GetLocalHighscoreEntries()[0].Name, HighscoreSource.GetLocalHighscoreEntries()[0].Score));
+            Assert.True(TestGame.Shows("Score for Nina Hugo successfully submitted."));
+            Assert.Equal(("Nina Hugo", 100), (HighscoreSource.GetLocalHighscoreEntries()[0].Name, HighscoreSource.GetLocalHighscoreEntries()[0].Score));
 
-            TestGame.Click("Show (H)ighScore");
-            TestGame.Frames(2);
-            Assert.True(TestGame.Shows("Ada"));
+            TestGame.Do("press n");
+            TestGame.Frames(3);
+            Assert.True(TestGame.Ship() != null);
+            Assert.Equal(3, LifeIcons());
         }
 
         [Fact]
@@ -111,6 +118,56 @@ namespace Tests
             Assert.Equal(money - 1000, GameLogicCoreInterface.PlayerInput.Money);
             Assert.Equal(1, TestGame.Ship().ArmorUpgrades);
             Assert.Equal(2, TestGame.Ship().CurrentLifepoints);
+
+            // An engine upgrade raises the top speed; a new game's ship has the first one again.
+            float topSpeed = TestGame.Ship().MaxSpeedOfRigidbody;
+            GameLogicCoreInterface.Score.AddScore(1000);
+            TestGame.WaitForCombo();
+            TestGame.Click("Upgrade Engine");
+            Assert.Equal(topSpeed + 10, TestGame.Ship().MaxSpeedOfRigidbody);
+            TestGame.Do("press e");
+            TestGame.Do("press escape");
+            TestGame.Do("click (N)ew Game");
+            TestGame.Frames(3);
+            Assert.Equal((topSpeed, 0), (TestGame.Ship().MaxSpeedOfRigidbody, TestGame.Ship().MainEngineUpgrades));
+        }
+
+        [Fact]
+        public void WhatKeysOneAndThreeBuyTheyFireAndTheBoughtClusterBombSeeks()
+        {
+            TestGame.NewGame();
+            Vector3 ship = TestGame.Ship().transform.position;
+            Asteroid[] rocks = TestGame.FindAll<Asteroid>();
+            for (int i = 0; i < rocks.Length; i++)
+            {
+                rocks[i].transform.position = ship + (i == 0 ? new Vector3(6, 0, 12) : new Vector3(-20, 0, -20 + 4 * i));
+                rocks[i].rigidbody.velocity = rocks[i].rigidbody.angularVelocity = Vector3.zero;
+            }
+
+            // The Laser into the right slot with 1, the Cluster Bomb into the left with 3.
+            GameLogicCoreInterface.Score.AddScore(1000);
+            TestGame.WaitForCombo();
+            TestGame.Do("press e");
+            TestGame.Do("press 1");
+            for (int i = 0; i < 3; i++)
+                TestGame.Do("press right");
+            Assert.True(TestGame.Shows("Cluster Bomb"));
+            TestGame.Do("press 3");
+            TestGame.Do("press e");
+
+            TestGame.Do("press 1");
+            Assert.Single(Engine.SceneObjects, o => o.name == "LaserBolt(Clone)");
+            TestGame.Do("press 3");
+            // Seeking, its thrust turns the bomb's course toward the asteroid, off its line to the right.
+            Rigidbody bomb = Engine.SceneObjects.Single(o => o.name == "ClusterBomb(Clone)").rigidbody;
+            TestGame.Frames(1);
+            Vector3 course = bomb.velocity, last = course;
+            for (int i = 0; i < 60 && bomb; i++)
+            {
+                last = bomb.velocity;
+                TestGame.Frames(1);
+            }
+            Assert.True(Vector3.Angle(course, last) > 10 && last.x > course.x + 2, course + " " + last);
         }
     }
 }
