@@ -182,9 +182,9 @@ namespace Host
             {
                 string text = string.Format(CultureInfo.InvariantCulture, "{0}{1} ({2:0.0}, {3:0.0}, {4:0.0})",
                     o.name, o.activeSelf ? "" : " [inactive]", o.transform.position.x, o.transform.position.y, o.transform.position.z);
-                if (o.transform.eulerAngles != Vector3.zero)
-                    text += string.Format(CultureInfo.InvariantCulture, " rotation ({0:0.0}, {1:0.0}, {2:0.0})",
-                        o.transform.eulerAngles.x, o.transform.eulerAngles.y, o.transform.eulerAngles.z);
+                Vector3 angles = o.transform.eulerAngles;
+                if (angles != Vector3.zero)
+                    text += string.Format(CultureInfo.InvariantCulture, " rotation ({0:0.0}, {1:0.0}, {2:0.0})", angles.x, angles.y, angles.z);
                 ObjectPool.LevelObject levelObject = o.GetComponent<ObjectPool.LevelObject>();
                 if (levelObject != null)
                     text += " lifepoints " + levelObject.CurrentLifepoints;

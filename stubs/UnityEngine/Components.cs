@@ -132,8 +132,9 @@ namespace UnityEngine
         // A particle's energy runs down with the game time; a spent particle is dropped.
         private void Age()
         {
-            for (int i = 0; i < _particles.Length; i++) _particles[i].energy -= Time.time - _aged;
+            float spent = Time.time - _aged;
             _aged = Time.time;
+            for (int i = 0; i < _particles.Length; i++) _particles[i].energy -= spent;
             _particles = Array.FindAll(_particles, p => p.energy > 0f);
         }
 
