@@ -320,6 +320,12 @@ namespace Tests
             Do("frames 15");
             Assert.InRange(FlatAngle(missile.transform.forward, missile.rigidbody.velocity), 0, 10);
             Assert.InRange(FlatAngle(missile.transform.forward, V(-1, 0)), 0, 20);
+            // Slower than its threshold, it keeps its heading.
+            missile.constantForce.enabled = false;
+            missile.GetComponent<LookToVelocity>().velocityThreshhold = 1;
+            Place(missile, missile.transform.position, Vector3.zero);
+            Do("frames 5");
+            Assert.InRange(FlatAngle(missile.transform.forward, V(-1, 0)), 0, 20);
 
             Transform cube = ((Component)Object.Instantiate(core.Asteroids.OfType<Cube>().First(), Bounds() * 0.75f, Quaternion.identity)).transform;
             cube.rigidbody.isKinematic = true;

@@ -130,6 +130,13 @@ namespace Tests
             TestGame.Do("click (N)ew Game");
             TestGame.Frames(3);
             Assert.Equal((topSpeed, 0), (TestGame.Ship().MaxSpeedOfRigidbody, TestGame.Ship().MainEngineUpgrades));
+
+            // While the ship is destroyed the shop says so, and its buy keys sell and buy nothing.
+            DestroyShip();
+            TestGame.Do("press e");
+            TestGame.Do("press 1");
+            Assert.True(TestGame.Shows("Your ship is currently destroyed. This means you can't buy items or upgrade it until it is respawned."));
+            Assert.Equal(0, GameLogicCoreInterface.PlayerInput.Money);
         }
 
         [Fact]

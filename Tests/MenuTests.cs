@@ -89,6 +89,15 @@ namespace Tests
             TestGame.Do("click (O)ptions");
             Assert.Equal(new[] { "1280 x 1024", "Fast", "Audio Volume: ", "75%", " ", "Keyboard" }, Drawn("Label"));
             Assert.Equal(true, GUIRecord.LastFrame.Single(c => c.Kind == "Toggle").Value);
+
+            // A display with no mode of 1024x768 or more offers all its modes.
+            TestGame.Do("click (B)ack");
+            UnityEngine.Screen.resolutions = new[] { new Resolution { width = 800, height = 600 }, new Resolution { width = 1280, height = 720 } };
+            TestGame.Do("click (N)ew Game");
+            TestGame.Frames(1);
+            TestGame.Do("press escape");
+            TestGame.Do("click (O)ptions");
+            Assert.Equal("1280 x 720", Drawn("Label")[0]);
         }
 
         [Fact]

@@ -37,9 +37,9 @@ public class GUIOptions : GUIMenue {
 		_controlSchemes = System.Enum.GetValues(typeof(ControlScheme));
 		
 		_resolutions = Screen.resolutions;
-		// Resolutions below 1024x768 are dropped. When only one resolution is reported, it is kept
-		// as it is.
-		if (_resolutions.Length > 1)
+		// Resolutions below 1024x768 are dropped, unless the display reports none that large: then
+		// all are kept.
+		if (System.Array.Exists(_resolutions, resolution => resolution.width >= 1024 && resolution.height >= 768))
 		{
 			_resolutions = System.Array.FindAll(_resolutions, resolution => resolution.width >= 1024 && resolution.height >= 768);
 		}

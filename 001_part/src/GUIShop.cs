@@ -324,6 +324,11 @@ public class GUIShop : GUIMenue {
 			SelectNextItem ();
 		}
 		
+		// A destroyed ship has no slots to buy into; OnGUI tells the player so.
+		if (_playerShip == null) {
+			return;
+		}
+		
 		// Buy weapon
 		if (Input.GetKeyDown("1") && _currentMoney + GameLogicCoreInterface.PlayerInput.GetPlayerShipReference().GetItem(ShipItemSlot.right).Price >= _selectedItem.Price)
 		{
@@ -373,11 +378,11 @@ public class GUIShop : GUIMenue {
 		// Reset every GUI event, then set if the mouse is over any shop area or install button.
 		_mouseOver = false;
 		
-		if (itemSelectionMenueRect.Contains(Input.mousePosition))
+		if (itemSelectionMenueRect.Contains(Event.current.mousePosition))
 		{
 			_mouseOver = true;
 		}
-		if (shipStatusRect.Contains(Input.mousePosition))
+		if (shipStatusRect.Contains(Event.current.mousePosition))
 		{
 			_mouseOver = true;
 		}		
@@ -403,7 +408,7 @@ public class GUIShop : GUIMenue {
 		
 		// Items-Install buttons
 		foreach (KeyValuePair<ShipItemSlot,Rect> kvp in _itemSlotButtonRects) {
-			if (kvp.Value.Contains(Input.mousePosition))
+			if (kvp.Value.Contains(Event.current.mousePosition))
 			{
 				_mouseOver = true;
 			}				

@@ -80,6 +80,14 @@ public class LookToVelocity : MonoBehaviour
         // pass.
         resultingVelocity = Vector3.Scale( resultingVelocity , modifier );
 
+        // With nothing to look along, the object keeps its rotation.
+        if ( resultingVelocity == Vector3.zero )
+        {
+
+            return;
+
+        }
+
         // smoothTime is the fraction closed each frame. For example, 0.1 moves 10% of the
         // remaining way, so the turn speed depends on frame rate.
         transform.rotation = Quaternion.Lerp( transform.rotation , Quaternion.LookRotation( resultingVelocity ) , smoothTime );

@@ -23,13 +23,8 @@ namespace UnityEngine
         public static bool fullScreen;
         public static bool showCursor = true;
 
-        public static Resolution[] resolutions
-        {
-            get
-            {
-                return new[] { R(800, 600), R(1024, 768), R(1280, 720), R(1280, 1024), R(1920, 1080) };
-            }
-        }
+        // The display's modes: Reset reports these five; a test may report others.
+        public static Resolution[] resolutions;
 
         public static Resolution currentResolution { get { return R(_width, _height); } }
 
@@ -43,6 +38,7 @@ namespace UnityEngine
         internal static void Reset()
         {
             SetResolution(1024, 768, false);
+            resolutions = new[] { R(800, 600), R(1024, 768), R(1280, 720), R(1280, 1024), R(1920, 1080) };
             showCursor = true;
             QualitySettings.SetQualityLevel(0);
             AudioListener.volume = 1f;
