@@ -485,7 +485,7 @@ namespace Tests
             TestGame.Frames(1);
             Vector3[] debris = Clones("Debris").Select(d => d.transform.position).ToArray();
             Assert.InRange(debris.Length, 1, 30);
-            Assert.All(debris, d => Assert.Contains(places, p => d.x > p.x - 0.1f && d.x < p.x + 2.1f && d.z > p.z - 0.1f && d.z < p.z + 2.1f));
+            Assert.All(debris, d => Assert.Contains(places, p => Mathf.Abs(d.x - p.x) < 2.1f && Mathf.Abs(d.z - p.z) < 2.1f));
             TestGame.Frames(160);
             Assert.Empty(Clones("Debris"));
         }

@@ -58,6 +58,7 @@ public class FollowTargetDelay : MonoBehaviour
         {
             _positionInVelocityArray = 0;
             _velocityOverTheLastXFrames[_positionInVelocityArray] = actVelocityChange;
+            _positionInVelocityArray++;
         }
 
         Vector3 velocitySum = Vector3.zero;

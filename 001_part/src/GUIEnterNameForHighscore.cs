@@ -108,7 +108,7 @@ public class GUIEnterNameForHighscore : MonoBehaviour {
 		{
 			GUI.SetNextControlName("TextFieldPlayerName");
 			// The name is capped at 39 characters.
-			_playerName = GUILayout.TextField(_playerName, 39, GUILayout.Width(_guiRect.x));
+			_playerName = GUILayout.TextField(_playerName, 39, GUILayout.Width(_guiRect.width));
             
 			// Focus is requested once, on the first GUI pass after lives run out, so the player
 			// can type straight away.

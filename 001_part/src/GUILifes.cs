@@ -74,8 +74,7 @@ public class GUILifes : MonoBehaviour
             _lifeIcons[i].FadeOut();
         }
 
-        // Stops at i > 0, so index 0 is never faded back in here.
-        for (; i > 0; i--)
+        for (; i >= 0; i--)
         {
             _lifeIcons[i].FadeIn();
         }

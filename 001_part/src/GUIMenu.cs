@@ -35,9 +35,10 @@ using System.Collections.Generic;
 	
 	protected void OnEnable()
 	{
-	    // The hotkey table is recreated on every enable. Subclasses fill it in Start, which runs
-	    // after OnEnable.
-	    _hotkeys = new Dictionary<string, System.Action>();
+	    // The hotkey table is made on the first enable and kept. Subclasses fill it in Start, which
+	    // runs after OnEnable.
+	    if (_hotkeys == null)
+	        _hotkeys = new Dictionary<string, System.Action>();
 
 		Messenger<GUIMenue>.AddListener("MenueOpened", OtherMenueOpenedEventHandler);
 		Messenger.AddListener("EnableMenus", EnableMenusEventHandler);

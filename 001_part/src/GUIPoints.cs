@@ -28,4 +28,14 @@ public class GUIPoints : MonoBehaviour
         }
         GUI.Label(new Rect(Screen.width / 10, Screen.height / 14, 100, 100), "Score: " + _currentScore);
     }
+
+    private void OnDisable()
+    {
+        // The score source outlives this label, so the handler is removed; OnGUI subscribes again.
+        if (_score != null)
+        {
+            _score.ScoreChanged -= ScoreChangedEventHandler;
+            _score = null;
+        }
+    }
 }

@@ -66,7 +66,7 @@ public class InstantiateObjectsInRadius : MonoBehaviour
             }
 
             //instatiate an object at that position
-            Instantiate( objToSpawn , spawnPosition , Quaternion.Euler( UnityEngine.Random.onUnitSphere ) );
+            Instantiate( objToSpawn , spawnPosition , Quaternion.Euler( UnityEngine.Random.onUnitSphere * 360 ) );
         }
     }
 
@@ -87,7 +87,7 @@ public class InstantiateObjectsInRadius : MonoBehaviour
     {
 
         int numberOfSpawnRetry = 0;
-        var localRand = new System.Random( );
+        var localRand = _random;
 
         Vector3 spawnRadius = SpawnRadius;
 
@@ -99,9 +99,9 @@ public class InstantiateObjectsInRadius : MonoBehaviour
             numberOfSpawnRetry++;
             //generate random vector
             Vector3 randomVec = transform.position + new Vector3(
-                                                                    (float)localRand.NextDouble( ) * spawnRadius.x ,
-                                                                    (float)localRand.NextDouble( ) * spawnRadius.y ,
-                                                                    (float)localRand.NextDouble( ) * spawnRadius.z
+                                                                    (float)( localRand.NextDouble( ) * 2 - 1 ) * spawnRadius.x ,
+                                                                    (float)( localRand.NextDouble( ) * 2 - 1 ) * spawnRadius.y ,
+                                                                    (float)( localRand.NextDouble( ) * 2 - 1 ) * spawnRadius.z
                                                                 );
 
             //check if its free using a sphere check around it with the size of the objectToSpawn

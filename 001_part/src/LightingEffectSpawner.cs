@@ -48,6 +48,7 @@ public class LightingEffectSpawner : MonoBehaviour {
 
         _targetChecker.OnTriggerEnterEvent += OnTriggerEnterEventHandler;
         _targetChecker.OnTriggerExitEvent += OnTriggerExitEventHandler;
+        _targetChecker.OnTriggerStayEvent += OnTriggerStayEventHandler;
 
         while(true) {
             CheckForLightingTargets();
@@ -60,6 +61,13 @@ public class LightingEffectSpawner : MonoBehaviour {
         // other sensors.
         if(c != collider && !c.isTrigger) {
             _possibleLightingTargets.Add(c);
+        }
+    }
+
+    // A collider dropped after a missed ray is taken back while it stays in range.
+    private void OnTriggerStayEventHandler(Collider c) {
+        if(!_possibleLightingTargets.Contains(c)) {
+            OnTriggerEnterEventHandler(c);
         }
     }
 

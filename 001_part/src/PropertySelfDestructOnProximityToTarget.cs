@@ -27,7 +27,7 @@ public class PropertySelfDestructOnProximityToTarget : ProjectilePropertyBase
     /// <summary>Field update for distance checks.</summary>
     private void CheckDistanceToTarget( )
     {
-        if ( _targetSeeking.DistanceToTarget < SelfDestructDistance )
+        if ( _targetSeeking.CurrentTarget && _targetSeeking.DistanceToTarget < SelfDestructDistance )
         {
             BaseClass.SelfDestruct( );
         }

@@ -131,6 +131,8 @@ public class ShipControlsMouse : ShipControlsBase
 				overheatResetTimer = 0;
 			}
         }
+		else
+			overheatResetTimer = 0;
 		
 
         

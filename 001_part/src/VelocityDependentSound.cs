@@ -17,6 +17,8 @@ public class VelocityDependentSound : MonoBehaviour {
 		deltaVelocity = maxVelocity - minVelocity;
 		deltaVolume = maxVolume - minVolume;
 		audio.loop = true;
+		audio.clip = audioClip;
+		audio.Play();
 	}
 	
 	// Update is called once per frame
