@@ -131,6 +131,11 @@ namespace Tests
             TestGame.Frames(3);
             Assert.Equal((topSpeed, 0), (TestGame.Ship().MaxSpeedOfRigidbody, TestGame.Ship().MainEngineUpgrades));
 
+            // A purchase the money does not cover leaves the slot's item and the money as they were.
+            ItemPool.IItem missile = GameLogicCoreInterface.PlayerInput.GetAllItems().First(i => i.Name == "Homing Missile");
+            Assert.Throws<ShopSystem.NotEnoughMoneyToBuyItemException>(() => GameLogicCoreInterface.PlayerInput.BuyItem(missile, ShipItemSlot.front));
+            Assert.Equal(("Laser", 0), (TestGame.Ship().GetItem(ShipItemSlot.front).Name, GameLogicCoreInterface.PlayerInput.Money));
+
             // While the ship is destroyed the shop says so, and its buy keys sell and buy nothing.
             DestroyShip();
             TestGame.Do("press e");

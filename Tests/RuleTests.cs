@@ -91,6 +91,15 @@ namespace Tests
             money.AddMoney(5);
             money.RemoveAllMoney();
             Assert.Equal(0, money.CurrentMoney);
+
+            // The combo payout adds money on a thread of its own, while the game adds on its own.
+            System.Threading.Barrier start = new System.Threading.Barrier(2);
+            System.Threading.Tasks.Task payout = System.Threading.Tasks.Task.Run(() => { start.SignalAndWait(); for (int i = 0; i < 1000000; i++) money.AddMoney(1); });
+            start.SignalAndWait();
+            for (int i = 0; i < 1000000; i++)
+                money.AddMoney(1);
+            payout.Wait();
+            Assert.Equal(2000000, money.CurrentMoney);
         }
 
         private class ShipSource : IPlayerObjects

@@ -13,6 +13,9 @@ namespace ShopSystem
         /// Starts at zero; both AddMoney and RemoveMoney reject negative amounts.
         /// </summary>
         private int _currentMoney;
+        // The score's combo payout adds money from a thread-pool thread: the balance changes under
+        // this lock only.
+        private readonly object _lock = new object();
 
         internal Money() { }
 
@@ -25,7 +28,10 @@ namespace ShopSystem
             {
                 throw new ArgumentException("When adding money, the amount of money added must not be negative!");
             }
-            _currentMoney += amount;
+            lock (_lock)
+            {
+                _currentMoney += amount;
+            }
 
         }
 
@@ -36,17 +42,23 @@ namespace ShopSystem
                 throw new ArgumentException("When removing money, the amount of money removed must not be negative!");
             }
 
-            // Refuses to go below zero, so removal never leaves CurrentMoney negative.
-            if(amount > _currentMoney)
+            lock (_lock)
             {
-                throw new OutOfMoneyException();
+                // Refuses to go below zero, so removal never leaves CurrentMoney negative.
+                if(amount > _currentMoney)
+                {
+                    throw new OutOfMoneyException();
+                }
+                _currentMoney -= amount;
             }
-            _currentMoney -= amount;
         }
 
         public void RemoveAllMoney()
         {
-            _currentMoney = 0;
+            lock (_lock)
+            {
+                _currentMoney = 0;
+            }
         }
     }
 }

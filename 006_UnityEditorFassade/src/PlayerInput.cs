@@ -59,13 +59,23 @@ namespace UnityEditorFassade
 
         /// <summary>
         /// The old item is removed and sold before the new one is bought. If BuyItem throws, the
-        /// slot is left empty and the old item is already sold.
+        /// old item is bought back into its slot before the exception goes on, so the ship and the
+        /// money are as they were.
         /// </summary>
         public void BuyItem(IItem item, ShipItemSlot slot)
         {
             IItem oldItem = _activePlayerShip.RemoveItem(slot);
             SellItem(oldItem);
-            _itemTransactions.BuyItem(item);
+            try
+            {
+                _itemTransactions.BuyItem(item);
+            }
+            catch (NotEnoughMoneyToBuyItemException)
+            {
+                _itemTransactions.BuyItem(oldItem);
+                _activePlayerShip.AddItem(oldItem, slot);
+                throw;
+            }
             _activePlayerShip.AddItem(item, slot);
         }
 

@@ -19,6 +19,8 @@ namespace UnityEditorFassade
         private Vector3 _positionOfLastScoreAdd;
         private float TimerIntervall { get; set; }
         private Timer _timer;
+        // The payout runs on a thread-pool thread: the combo's values change under this lock only.
+        private readonly object _lock = new object();
         private IMoney _money;
         private readonly ILevelObjects _levelObjects;
         
@@ -47,19 +49,22 @@ namespace UnityEditorFassade
         /// </summary>
         private void AddTempScore(object sender, ElapsedEventArgs e)
         {
-            // The multiplier is the number of additions in the combo. Example: 10 + 20 + 30 gives
-            // a temp score of 60 with a multiplier of 3, paying out 180.
-            int newScore = _tempScore* _tempPointsMultiplier;
-            _currentScore += newScore;
-            _money.AddMoney(newScore);
+            lock (_lock)
+            {
+                // The multiplier is the number of additions in the combo. Example: 10 + 20 + 30 gives
+                // a temp score of 60 with a multiplier of 3, paying out 180.
+                int newScore = _tempScore* _tempPointsMultiplier;
+                _currentScore += newScore;
+                _money.AddMoney(newScore);
 
-            
-            _tempScore = 0;
-            _tempPointsMultiplier = 0;
-            _timer.Stop();
+                
+                _tempScore = 0;
+                _tempPointsMultiplier = 0;
+                _timer.Stop();
 
-            if (ScoreChanged != null)
-                ScoreChanged(this, new ScoreChangedEventArgs(_currentScore, _positionOfLastScoreAdd));
+                if (ScoreChanged != null)
+                    ScoreChanged(this, new ScoreChangedEventArgs(_currentScore, _positionOfLastScoreAdd));
+            }
         }
 
         private void LevelObjectDestroyedEventHandler(object sender, LevelObjectDestroyedEventArgs e)
@@ -92,13 +97,16 @@ namespace UnityEditorFassade
                 throw new ArgumentException("The score added is negative. When adding score, the amount added must be positive.");
             if (amount > 0)
             {
-                _tempScore += amount;
-                _tempPointsMultiplier = _tempPointsMultiplier + 1;
+                lock (_lock)
+                {
+                    _tempScore += amount;
+                    _tempPointsMultiplier = _tempPointsMultiplier + 1;
 
-                this.ResetTimer();
-                
-                if (ScoreComboNewPointsAdded != null)
-                    ScoreComboNewPointsAdded(this, new ScoreComboEventArgs(_tempScore, _tempPointsMultiplier, _positionOfLastScoreAdd));
+                    this.ResetTimer();
+                    
+                    if (ScoreComboNewPointsAdded != null)
+                        ScoreComboNewPointsAdded(this, new ScoreComboEventArgs(_tempScore, _tempPointsMultiplier, _positionOfLastScoreAdd));
+                }
             }
         }
 
@@ -121,10 +129,13 @@ namespace UnityEditorFassade
         public void ResetScore()
         {
             // Stopping the timer first discards any open combo, so no payout follows the reset.
-            _timer.Stop();
-            _currentScore = 0;
-            _tempScore = 0;
-            _tempPointsMultiplier = 0;
+            lock (_lock)
+            {
+                _timer.Stop();
+                _currentScore = 0;
+                _tempScore = 0;
+                _tempPointsMultiplier = 0;
+            }
             if (ScoreChanged != null)
                 ScoreChanged(this, new ScoreChangedEventArgs(_currentScore, new Vector3())); // Only make new vector here since it should not be important anyways
         }
