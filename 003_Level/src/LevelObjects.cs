@@ -39,6 +39,11 @@ namespace Level
         /// A reference to the special pickup object pool.
         /// </summary>
         private readonly ISpecialObjects _specialObjects;
+        /// <summary>
+        /// One C# random (not UnityEngine random) for all spawn positions, so spawns made in the
+        /// same clock tick get different positions.
+        /// </summary>
+        private static readonly System.Random SpawnPositionRandom = new System.Random();
 
 		/// <summary>
 		/// The current level operations
@@ -507,8 +512,8 @@ namespace Level
             // Positions are uniform in [0, bounds) per axis, so spawns fall inside the level
             // rectangle starting at the origin; y is usually 0 because bounds.y is.
             int tryCounter = 0;
-			//Create a new C# random (not UnityEngine random).
-            System.Random rnd = new System.Random();
+			//Take the one C# random of the spawn positions.
+            System.Random rnd = SpawnPositionRandom;
             //Get the current level bounds from the LevelGeometry.
             Vector3 levelBounds = _levelGeometry.LevelBounds;
             //Try until we have tried a maximum of number of retries.

@@ -93,8 +93,9 @@ namespace ObjectPool.Asteroids.VIRIDIAN
 		protected override void Start()
 		{
 			base.Start();
-			// The shield starts full, but regeneration only begins once ActivateShields runs.
+			// The shield starts full and up, and regenerates from then on.
 			this.CurrentShieldStrength = MaxShieldStrength;
+			ActivateShields();
 		}
 
 		/// <summary>
@@ -103,10 +104,10 @@ namespace ObjectPool.Asteroids.VIRIDIAN
 		/// </summary>
 		protected void RegenerateShield()
 		{
-			// Each tick adds one point; ShieldPointsRegeneratedPerSecond is not read here.
+			// Each tick (one a second) adds ShieldPointsRegeneratedPerSecond, up to MaxShieldStrength.
 			if (CurrentShieldStrength < MaxShieldStrength)
 			{
-				CurrentShieldStrength += 1;
+				CurrentShieldStrength = Mathf.Clamp(CurrentShieldStrength + ShieldPointsRegeneratedPerSecond,0,MaxShieldStrength);
 
 				// Throw regenerated ShieldLifepoint event
 				if (ShieldLifepointRegenerated != null)
