@@ -390,6 +390,7 @@ namespace Host
 
             Sound(shipObject);
             VelocityDependentSound engineSound = shipObject.AddComponent<VelocityDependentSound>();
+            engineSound.audioClip = new AudioClip();
             engineSound.minVelocity = 1;
             engineSound.maxVelocity = 15;
             engineSound.minVolume = 0.1f;

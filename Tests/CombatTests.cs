@@ -380,6 +380,27 @@ namespace Tests
             score.AddScore(10);
             TestGame.WaitForCombo();
             Assert.Equal((10, 10), (score.CurrentScore, GameLogicCoreInterface.PlayerInput.Money));
+
+            // Points of a kill made while the combo is being paid out, on the timer's thread, are paid too.
+            SlowMoney money = new SlowMoney();
+            UnityEditorFassade.ScoreSystem combo = new UnityEditorFassade.ScoreSystem(50, money, new Level.Constructor(null, null, null, 1, 1).LevelObjectsInterface);
+            combo.AddScore(10);
+            Assert.True(money.Paying.Wait(5000));
+            combo.AddScore(20);
+            money.Added.Set();
+            for (int i = 0; i < 100 && combo.CurrentScore < 30; i++)
+                System.Threading.Thread.Sleep(20);
+            Assert.Equal(30, combo.CurrentScore);
+        }
+
+        // Money that holds up the payout that adds to it, until the test lets it go on.
+        private class SlowMoney : ShopSystem.IMoney
+        {
+            public System.Threading.ManualResetEventSlim Paying = new System.Threading.ManualResetEventSlim(), Added = new System.Threading.ManualResetEventSlim();
+            public int CurrentMoney { get; private set; }
+            public void AddMoney(int amount) { CurrentMoney += amount; Paying.Set(); Added.Wait(200); }
+            public void RemoveMoney(int amount) { CurrentMoney -= amount; }
+            public void RemoveAllMoney() { CurrentMoney = 0; }
         }
 
         // ---- 11: heat ----
