@@ -275,6 +275,9 @@ namespace Tests
             TestGame.Frames(1);
             Assert.Equal(new[] { 3, 3 }, new[] { Rock(0), Rock(1) }.Select(r => r.CurrentLifepoints));
             Assert.Equal((2, 1), (ship.ShieldLifepoints, ship.CurrentLifepoints));
+            // The ship's own blasts spare its shields, as they spare its hull.
+            ship.ApplyDamage(Damage(1, "source", "player"));
+            Assert.Equal(2, ship.ShieldLifepoints);
             Park(Rock(0), new Vector3(20, 0, 5));
             Park(Rock(1), new Vector3(20, 0, 15));
             ship.ApplyDamage(Damage(2));

@@ -49,6 +49,57 @@ namespace Tests
             Assert.Equal(GameLogicCoreInterface.LevelControls.LevelBounds / 2f, second.transform.position);
             Assert.Equal(2, LifeIcons());
             Assert.True(second.ShieldsUp);
+
+            // A level cleared during the respawn delay brings the one ship, in place of the respawn.
+            DestroyShip();
+            for (int round = 0; round < 10 && TestGame.Ship() == null; round++)
+            {
+                foreach (Asteroid asteroid in TestGame.FindAll<Asteroid>())
+                    asteroid.ApplyDamage(new Hashtable { { "amount", 100 } });
+                TestGame.Frames(1);
+            }
+            TestGame.Frames(200);
+            Assert.Single(TestGame.FindAll<global::PlayerShip>());
+            Assert.Equal(1, LifeIcons());
+        }
+
+        private static void SaveControlScheme(string arrow)
+        {
+            TestGame.Do("press escape");
+            TestGame.Do("click (O)ptions");
+            TestGame.Do("click " + arrow + " #3");
+            TestGame.Do("click (S)ave Settings");
+            TestGame.Do("click (B)ack");
+        }
+
+        [Fact]
+        public void AControlSchemeSavedInPlayLeavesTheSchemeInPlayCountingDeaths()
+        {
+            // The mouse scheme plays on through a level change after the keyboard one is saved.
+            TestGame.NewGame();
+            SaveControlScheme("<");
+            TestGame.Do("press escape");
+            global::PlayerShip first = TestGame.Ship();
+            for (int round = 0; round < 10 && TestGame.Ship() == first; round++)
+            {
+                foreach (Asteroid asteroid in TestGame.FindAll<Asteroid>())
+                    asteroid.ApplyDamage(new Hashtable { { "amount", 100 } });
+                TestGame.Frames(1);
+            }
+            DestroyShip();
+            TestGame.Frames(160);
+            Assert.Equal(2, LifeIcons());
+
+            // The keyboard scheme's game, left for a new one after the mouse scheme is saved, counts
+            // no deaths there.
+            TestGame.Do("press escape");
+            TestGame.Click("(N)ew Game");
+            TestGame.Frames(3);
+            SaveControlScheme(">");
+            TestGame.Click("(N)ew Game");
+            TestGame.Frames(3);
+            DestroyShip();
+            Assert.True(TestGame.Shows("d/k = 1/0"));
         }
 
         [Fact]

@@ -24,6 +24,7 @@ public class ShipControlsBase : MonoBehaviour
     protected int _deaths;
     protected int _kills;
     protected CameraSetup _currentCameraSetup;
+    protected bool _listening; //True while the listeners of OnEnable are added
     #endregion
 
     #region public variables
@@ -51,6 +52,7 @@ public class ShipControlsBase : MonoBehaviour
         // Handlers leave the old ship on LevelChangeImminent and join the new one on LevelChanged,
         // so each ship is hooked once.
         Messenger.AddListener("LevelChangeImminent", UnregisterEventHandlers);
+        _listening = true;
     }
 
     protected virtual void OnDisable()
@@ -58,6 +60,7 @@ public class ShipControlsBase : MonoBehaviour
         Messenger.RemoveListener("LevelChanged", LevelChangedEventHandler);
         Messenger.RemoveListener("FirstLevelLoaded", FirstLevelLoadedEventHandler);
         Messenger.RemoveListener("LevelChangeImminent", UnregisterEventHandlers);
+        _listening = false;
     }
 
     protected virtual void Start()
@@ -70,6 +73,12 @@ public class ShipControlsBase : MonoBehaviour
     protected virtual void LevelChangedEventHandler()
     {
         _shipOverheated = false;
+        // The new level's ship takes the place of a respawn that is still pending.
+        if (IsInvoking("RespawnDelayElapsedEventHandler"))
+        {
+            CancelInvoke("RespawnDelayElapsedEventHandler");
+            _shipDestroyed = false;
+        }
 
         RegisterEventHandlers();
         SetupCameras();

@@ -28,7 +28,8 @@ public class ShipControlsKeyboard : ShipControlsBase {
     }
 
     protected override void OnDisable() {
-        if (PlayerPrefs.GetInt("selectedControlSchemeIndex") != 0) {
+        // The scheme chosen when enabled counts: Options may store another one meanwhile.
+        if (!_listening) {
             return;
         }
 

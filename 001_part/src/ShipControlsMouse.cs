@@ -42,7 +42,8 @@ public class ShipControlsMouse : ShipControlsBase
     }
 
     protected override void OnDisable() {
-        if (PlayerPrefs.GetInt("selectedControlSchemeIndex") != 1) { return; }
+        // The scheme chosen when enabled counts: Options may store another one meanwhile.
+        if (!_listening) { return; }
 
         base.OnDisable();
     }
@@ -65,7 +66,7 @@ public class ShipControlsMouse : ShipControlsBase
     /// rebuilt under the new ship.
     /// </summary>
     protected override void LevelChangedEventHandler() {
-        if (PlayerPrefs.GetInt("selectedControlSchemeIndex") == 1) {
+        if (_listening) {
             base.LevelChangedEventHandler();
             SetupPlayerShip();
             _aimCursor = null;

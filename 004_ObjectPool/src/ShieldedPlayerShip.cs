@@ -151,12 +151,13 @@ namespace ObjectPool
 
 		/// <summary>
 		/// While the shields are up they absorb the whole hit and the hull takes 0, even if the hit
-		/// was larger than what was left of the shields.
+		/// was larger than what was left of the shields. A hit the hull ignores (the ship's own,
+		/// source "player") leaves the shields too.
 		/// </summary>
 		protected override int CalculateDamage(Hashtable ht_damage)
 		{
 			int newDamage = base.CalculateDamage(ht_damage);
-			if (ShieldsUp)
+			if (ShieldsUp && newDamage > 0)
 			{
 				ApplyDamageToShields(ht_damage);
 				newDamage = 0;
