@@ -433,6 +433,15 @@ namespace Tests
             Assert.False(signs.audio.isPlaying);
             TestGame.Do("press 2");
             Assert.Single(Clones("LaserBolt"));
+
+            // A ship lost while overheated leaves no warning behind for the next one.
+            ship.AddHeat(200);
+            Assert.True(signs.audio.isPlaying);
+            while (ship.ShieldsUp)
+                ship.ApplyDamage(Damage(5));
+            ship.ApplyDamage(Damage(5));
+            TestGame.Frames(160);
+            Assert.True(TestGame.Ship() != null && !signs.audio.isPlaying);
         }
 
         [Fact]

@@ -72,7 +72,7 @@ public class ShipControlsBase : MonoBehaviour
 
     protected virtual void LevelChangedEventHandler()
     {
-        _shipOverheated = false;
+        HeatBackToNormalEventHandler(); // the new ship starts cold: the warnings end
         // The new level's ship takes the place of a respawn that is still pending.
         if (IsInvoking("RespawnDelayElapsedEventHandler"))
         {
@@ -198,7 +198,7 @@ public class ShipControlsBase : MonoBehaviour
         Messenger<ShipSpawnedEventArgs>.Broadcast("PlayerShipSpawned", new ShipSpawnedEventArgs(GameLogicCoreInterface.PlayerInput.GetPlayerShipReference().GameObjectReference().transform.position));
 
         _shipDestroyed = false;
-        _shipOverheated = false;
+        HeatBackToNormalEventHandler(); // the new ship starts cold: the warnings end
         RegisterEventHandlers();
     }
 
