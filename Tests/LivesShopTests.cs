@@ -21,6 +21,18 @@ namespace Tests
             TestGame.Frames(1);
         }
 
+        // Destroys asteroids until the next level brings its ship.
+        private static void ClearLevel()
+        {
+            global::PlayerShip ship = TestGame.Ship();
+            for (int round = 0; round < 10 && TestGame.Ship() == ship; round++)
+            {
+                foreach (Asteroid asteroid in TestGame.FindAll<Asteroid>())
+                    asteroid.ApplyDamage(new Hashtable { { "amount", 100 } });
+                TestGame.Frames(1);
+            }
+        }
+
         private static int LifeIcons()
         {
             return TestGame.FindAll<FadeObject>().Count(f => f.name.StartsWith("LifeIcon"));
@@ -52,12 +64,7 @@ namespace Tests
 
             // A level cleared during the respawn delay brings the one ship, in place of the respawn.
             DestroyShip();
-            for (int round = 0; round < 10 && TestGame.Ship() == null; round++)
-            {
-                foreach (Asteroid asteroid in TestGame.FindAll<Asteroid>())
-                    asteroid.ApplyDamage(new Hashtable { { "amount", 100 } });
-                TestGame.Frames(1);
-            }
+            ClearLevel();
             TestGame.Frames(200);
             Assert.Single(TestGame.FindAll<global::PlayerShip>());
             Assert.Equal(1, LifeIcons());
@@ -79,13 +86,7 @@ namespace Tests
             TestGame.NewGame();
             SaveControlScheme("<");
             TestGame.Do("press escape");
-            global::PlayerShip first = TestGame.Ship();
-            for (int round = 0; round < 10 && TestGame.Ship() == first; round++)
-            {
-                foreach (Asteroid asteroid in TestGame.FindAll<Asteroid>())
-                    asteroid.ApplyDamage(new Hashtable { { "amount", 100 } });
-                TestGame.Frames(1);
-            }
+            ClearLevel();
             DestroyShip();
             TestGame.Frames(160);
             Assert.Equal(2, LifeIcons());
