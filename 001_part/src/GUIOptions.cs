@@ -39,9 +39,10 @@ public class GUIOptions : GUIMenue {
 		_resolutions = Screen.resolutions;
 		// Resolutions below 1024x768 are dropped, unless the display reports none that large: then
 		// all are kept.
-		if (System.Array.Exists(_resolutions, resolution => resolution.width >= 1024 && resolution.height >= 768))
+		Resolution[] largeResolutions = System.Array.FindAll(_resolutions, resolution => resolution.width >= 1024 && resolution.height >= 768);
+		if (largeResolutions.Length > 0)
 		{
-			_resolutions = System.Array.FindAll(_resolutions, resolution => resolution.width >= 1024 && resolution.height >= 768);
+			_resolutions = largeResolutions;
 		}
 		
 		// -1 marks a missing key. On the first run volume is stored as 50% and applied at once.
