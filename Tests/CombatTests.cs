@@ -437,9 +437,7 @@ namespace Tests
             // A ship lost while overheated leaves no warning behind for the next one.
             ship.AddHeat(200);
             Assert.True(signs.audio.isPlaying);
-            while (ship.ShieldsUp)
-                ship.ApplyDamage(Damage(5));
-            ship.ApplyDamage(Damage(5));
+            TestGame.DestroyShip();
             TestGame.Frames(160);
             Assert.True(TestGame.Ship() != null && !signs.audio.isPlaying);
         }

@@ -12,15 +12,6 @@ namespace Tests
     /// </summary>
     public class LivesShopTests
     {
-        private static void DestroyShip()
-        {
-            global::PlayerShip ship = TestGame.Ship();
-            while (ship.ShieldsUp)
-                ship.ApplyDamage(new Hashtable { { "amount", 5 } });
-            ship.ApplyDamage(new Hashtable { { "amount", 5 } });
-            TestGame.Frames(1);
-        }
-
         // Destroys asteroids until the next level brings its ship.
         private static void ClearLevel()
         {
@@ -47,7 +38,7 @@ namespace Tests
             Assert.True(TestGame.Shows("d/k = 0/0"));
             TestGame.FindAll<StandardAsteroid>()[0].ApplyDamage(new Hashtable { { "amount", 10 } });
 
-            DestroyShip();
+            TestGame.DestroyShip();
             Assert.True(TestGame.Shows("d/k = 1/1"));
             Assert.True(first == null);
             Assert.Contains(Engine.SceneObjects, o => o.name.StartsWith("ShipDeathEffect"));
@@ -63,7 +54,7 @@ namespace Tests
             Assert.True(second.ShieldsUp);
 
             // A level cleared during the respawn delay brings the one ship, in place of the respawn.
-            DestroyShip();
+            TestGame.DestroyShip();
             ClearLevel();
             TestGame.Frames(200);
             Assert.Single(TestGame.FindAll<global::PlayerShip>());
@@ -87,7 +78,7 @@ namespace Tests
             SaveControlScheme("<");
             TestGame.Do("press escape");
             ClearLevel();
-            DestroyShip();
+            TestGame.DestroyShip();
             TestGame.Frames(160);
             Assert.Equal(2, LifeIcons());
 
@@ -99,7 +90,7 @@ namespace Tests
             SaveControlScheme(">");
             TestGame.Click("(N)ew Game");
             TestGame.Frames(3);
-            DestroyShip();
+            TestGame.DestroyShip();
             Assert.True(TestGame.Shows("d/k = 1/0"));
         }
 
@@ -112,7 +103,7 @@ namespace Tests
             Assert.Equal(100, GameLogicCoreInterface.Score.CurrentScore);
             for (int life = 0; life < 3; life++)
             {
-                DestroyShip();
+                TestGame.DestroyShip();
                 // No respawn countdown on the last death.
                 Assert.Equal(life < 2, Engine.SceneObjects.Any(o => o.name == "RespawnCountdown(Clone)"));
                 TestGame.Frames(160);
@@ -189,7 +180,7 @@ namespace Tests
             Assert.Equal(("Laser", 0), (TestGame.Ship().GetItem(ShipItemSlot.front).Name, GameLogicCoreInterface.PlayerInput.Money));
 
             // While the ship is destroyed the shop says so, and its buy keys sell and buy nothing.
-            DestroyShip();
+            TestGame.DestroyShip();
             TestGame.Do("press e");
             TestGame.Do("press 1");
             Assert.True(TestGame.Shows("Your ship is currently destroyed. This means you can't buy items or upgrade it until it is respawned."));

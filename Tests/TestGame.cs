@@ -32,6 +32,18 @@ namespace Tests
             Frames(3);
         }
 
+        /// <summary>
+        /// Takes the ship's shields down, then its hull, and runs a frame.
+        /// </summary>
+        public static void DestroyShip()
+        {
+            global::PlayerShip ship = Ship();
+            while (ship.ShieldsUp)
+                ship.ApplyDamage(new System.Collections.Hashtable { { "amount", 5 } });
+            ship.ApplyDamage(new System.Collections.Hashtable { { "amount", 5 } });
+            Frames(1);
+        }
+
         public static void Frames(int count)
         {
             Program.Frames(count);
