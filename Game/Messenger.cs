@@ -2,9 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-internal class MessengerPlaceholder {
-}
-
 /// <summary>
 /// Callback signatures with zero to three arguments.
 /// </summary>
