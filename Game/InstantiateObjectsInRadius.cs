@@ -87,7 +87,6 @@ public class InstantiateObjectsInRadius : MonoBehaviour
     {
 
         int numberOfSpawnRetry = 0;
-        var localRand = _random;
 
         Vector3 spawnRadius = SpawnRadius;
 
@@ -99,9 +98,9 @@ public class InstantiateObjectsInRadius : MonoBehaviour
             numberOfSpawnRetry++;
             //generate random vector
             Vector3 randomVec = transform.position + new Vector3(
-                                                                    (float)( localRand.NextDouble( ) * 2 - 1 ) * spawnRadius.x ,
-                                                                    (float)( localRand.NextDouble( ) * 2 - 1 ) * spawnRadius.y ,
-                                                                    (float)( localRand.NextDouble( ) * 2 - 1 ) * spawnRadius.z
+                                                                    (float)( _random.NextDouble( ) * 2 - 1 ) * spawnRadius.x ,
+                                                                    (float)( _random.NextDouble( ) * 2 - 1 ) * spawnRadius.y ,
+                                                                    (float)( _random.NextDouble( ) * 2 - 1 ) * spawnRadius.z
                                                                 );
 
             //check if its free using a sphere check around it with the size of the objectToSpawn
