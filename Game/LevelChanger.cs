@@ -38,9 +38,9 @@ public class LevelChanger : MonoBehaviour
     private void SetupLevelBorders()
     {
         Vector3 bounds = GameLogicCoreInterface.LevelControls.LevelBounds;
-        foreach (LevelBoundsMarker ttp in levelMarker)
+        foreach (LevelBoundsMarker marker in levelMarker)
         {
-            Destroy(ttp.gameObject);
+            Destroy(marker.gameObject);
         }
         levelMarker.Clear();
         // Five corners, closing back at the origin, give four edges. Marker i gets corners i and
