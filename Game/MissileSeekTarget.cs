@@ -90,27 +90,27 @@ public class MissileSeekTarget : MonoBehaviour
         // unchanged.
         float nearest = -1;
 
-        foreach ( ILevelObject obj in _levelObjects )
+        foreach ( ILevelObject levelObject in _levelObjects )
         {
-            if ( !obj.IsMissionCritical )
+            if ( !levelObject.IsMissionCritical )
             {
                 continue;
             }
 
             //shooting direction is in SPACE
-            current = Level.Tools.CalculateDirectionToTarget( transform.position, obj.GameObjectReference( ).transform.position ).magnitude;
+            current = Level.Tools.CalculateDirectionToTarget( transform.position, levelObject.GameObjectReference( ).transform.position ).magnitude;
 
 
             if ( nearest == -1 )
             {
                 //first object
                 nearest = current;
-                _currentTarget = obj.GameObjectReference( );
+                _currentTarget = levelObject.GameObjectReference( );
             }
             else if ( current < nearest )
             {
                 nearest = current;
-                _currentTarget = obj.GameObjectReference( );
+                _currentTarget = levelObject.GameObjectReference( );
             }
         }
     }

@@ -105,27 +105,27 @@ public class PropertyTargetSeeking : ProjectilePropertyBase
         // keep the earlier object. With no mission-critical objects CurrentTarget stays as it was.
         float nearest = -1;
 
-        foreach ( ILevelObject obj in _levelObjects )
+        foreach ( ILevelObject levelObject in _levelObjects )
         {
-            if ( !obj.IsMissionCritical )
+            if ( !levelObject.IsMissionCritical )
             {
                 continue;
             }
 
             //shooting direction is in SPACE
-            current = Level.Tools.CalculateDirectionToTarget( transform.position , obj.GameObjectReference( ).transform.position ).magnitude;
+            current = Level.Tools.CalculateDirectionToTarget( transform.position , levelObject.GameObjectReference( ).transform.position ).magnitude;
 
 
             if ( nearest == -1 )
             {
                 //first object
                 nearest = current;
-                CurrentTarget = obj.GameObjectReference( );
+                CurrentTarget = levelObject.GameObjectReference( );
             }
             else if ( current < nearest )
             {
                 nearest = current;
-                CurrentTarget = obj.GameObjectReference( );
+                CurrentTarget = levelObject.GameObjectReference( );
             }
         }
     }
