@@ -33,8 +33,7 @@ public class LightingEffectSpawner : MonoBehaviour {
 
         // A child trigger sphere tracks colliders in range; trigger events arrive through
         // MonobehaviourEvents.
-        Type[] tempComponents = new Type[] { typeof(MonobehaviourEvents), typeof(SphereCollider) };
-        _targetChecker = new GameObject("targetChecker", tempComponents).GetComponent<MonobehaviourEvents>();
+        _targetChecker = new GameObject("targetChecker", typeof(MonobehaviourEvents), typeof(SphereCollider)).GetComponent<MonobehaviourEvents>();
 
         _targetChecker.transform.parent = transform;
         _targetChecker.transform.localPosition = Vector3.zero;

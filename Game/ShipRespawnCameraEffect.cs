@@ -16,8 +16,7 @@ public class ShipRespawnCameraEffect : ShipRespawnBasedEffect {
 
     protected override void ShipDestroyedEventHandler(ObjectPool.LifePointsDepletedEventArgs e) {
         //reenable scripts
-        MonoBehaviour[] scriptArray = GetComponents<MonoBehaviour>();
-        foreach(MonoBehaviour script in scriptArray) {
+        foreach(MonoBehaviour script in GetComponents<MonoBehaviour>()) {
             script.enabled = true;
         }
 
