@@ -41,7 +41,7 @@ namespace UnityEditorFassade
             if (LevelObjectDestroyed != null)
                 LevelObjectDestroyed(this, e);
         }
-        private void AllMissionCriticalEventsDestroyedEventHandler()
+        private void AllMissionCriticalObjectsDestroyedEventHandler()
         {
             if (AllMissionCriticalObjectsDestroyed != null)
                 AllMissionCriticalObjectsDestroyed();
@@ -60,7 +60,7 @@ namespace UnityEditorFassade
             _itemTransactions = itemTransactions;
             // The handlers are attached once and never detached, so the level objects keep this
             // instance alive.
-            _levelObjects.AllMissionCriticalObjectsDestroyed += AllMissionCriticalEventsDestroyedEventHandler;
+            _levelObjects.AllMissionCriticalObjectsDestroyed += AllMissionCriticalObjectsDestroyedEventHandler;
             _levelObjects.LevelObjectSpawned += LevelObjectSpawnedEventHandler;
             _levelObjects.LevelObjectDestroyed += LevelObjectDestroyedEventHandler;
         }
