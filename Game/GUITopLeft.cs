@@ -115,11 +115,11 @@ public class GUITopLeft : MonoBehaviour {
 		{
 			// Pending combo points are shown as temp score times multiplier, e.g. 50 and 3 show "+
 			// 150".
-			GUILayout.Label("Score: "+_currentScoreWorkingCopy + " + " + (_tempScore * _multiplier),new GUILayoutOption[0]);
+			GUILayout.Label("Score: "+_currentScoreWorkingCopy + " + " + (_tempScore * _multiplier));
 		}	
 		else
 		{
-			GUILayout.Label("Score: "+_currentScoreWorkingCopy,new GUILayoutOption[0]);
+			GUILayout.Label("Score: "+_currentScoreWorkingCopy);
 		}		
 	}
 	
@@ -145,7 +145,7 @@ public class GUITopLeft : MonoBehaviour {
 				_percentOfHullIntergrityLeft = 0;	
 			}				
 		}				
-		GUILayout.Label("HullIntegrity: "+_percentOfHullIntergrityLeft + "%",new GUILayoutOption[0]);
+		GUILayout.Label("HullIntegrity: "+_percentOfHullIntergrityLeft + "%");
 	}
 	
 	/// <summary>
@@ -157,7 +157,7 @@ public class GUITopLeft : MonoBehaviour {
 		{
 			_currentMoney = GameLogicCoreInterface.PlayerInput.Money;
 		}
-		GUILayout.Label("Money: "+_currentMoney + " Credits",new GUILayoutOption[0]);
+		GUILayout.Label("Money: "+_currentMoney + " Credits");
 	}
 	
 	/// <summary>
@@ -180,7 +180,7 @@ public class GUITopLeft : MonoBehaviour {
 				_heatLevelInPercent = 0;
 			}
 		}
-		GUILayout.Label("HeatLevel: "+_heatLevelInPercent + "%",new GUILayoutOption[0]);
+		GUILayout.Label("HeatLevel: "+_heatLevelInPercent + "%");
 	}
 	
 	/// <summary>
@@ -188,7 +188,7 @@ public class GUITopLeft : MonoBehaviour {
 	/// </summary>
 	private void GUIDrawDeathKillRatio()
 	{
-		GUILayout.Label("d/k = "+_death+"/"+_kill,new GUILayoutOption[0]);
+		GUILayout.Label("d/k = "+_death+"/"+_kill);
 	}
 	/// <summary>
 	/// Draws a shop-sign button.
