@@ -17,7 +17,7 @@ public class ExplosionDamage : MonoBehaviour {
         Collider[] colliders = Physics.OverlapSphere(explosionPosition, Radius);
 
         // One shared table is passed to every object hit; all receive the same amount and source.
-        Hashtable value = new Hashtable {
+        Hashtable ht_damage = new Hashtable {
                                             {"amount", Damage},
                                             {"source", DamageSource}
                                         };
@@ -31,7 +31,7 @@ public class ExplosionDamage : MonoBehaviour {
 
             LevelObject hitObject = hit.GetComponent<LevelObject>();
             if(hitObject) {
-                hitObject.ApplyDamage(value);
+                hitObject.ApplyDamage(ht_damage);
             }
         }
     }

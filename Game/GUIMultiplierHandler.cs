@@ -35,8 +35,8 @@ public class GUIMultiplierHandler : MonoBehaviour
         // A multiplier of 1 or less adds nothing worth showing.
         if (e.Multiplier <= 1) return;
         // The spawned label destroys itself after its Lifetime, so nothing here keeps track of it.
-        var go = (Transform) Instantiate(ScoreComboItem, e.Position, ScoreComboItem.rotation);
-        var pointsMultiplier = go.GetComponent<GUIPointsMultiplier>();
+        var scoreComboItem = (Transform) Instantiate(ScoreComboItem, e.Position, ScoreComboItem.rotation);
+        var pointsMultiplier = scoreComboItem.GetComponent<GUIPointsMultiplier>();
         pointsMultiplier.Multiplier = e.Multiplier;
     }
 }

@@ -169,22 +169,22 @@ public class GUIShop : GUIMenue {
 		// view.
 		if (_selectedItem is RigidbodyBasedWeapon) {
 			Transform projectileReference = ((RigidbodyBasedWeapon) _selectedItem).ProjectileReference;
-			ProjectileBase b = projectileReference.GetComponent<ProjectileBase> ();
-			if (b == null) {
+			ProjectileBase projectile = projectileReference.GetComponent<ProjectileBase> ();
+			if (projectile == null) {
 				// Thrown while drawing GUI, so a misconfigured weapon prefab breaks the whole shop
 				// panel for that item.
 				throw new ArgumentException ("Referenced projectile on this weapon has no ProjectileBase script attached!");
 			}
 			if (_selectedItem is MultiProjectileRigidbodyBasedWeapon) {
-				MultiProjectileRigidbodyBasedWeapon m = (MultiProjectileRigidbodyBasedWeapon) _selectedItem;
+				MultiProjectileRigidbodyBasedWeapon multiProjectileWeapon = (MultiProjectileRigidbodyBasedWeapon) _selectedItem;
 				// Spread is shown as the sum of both spread components, e.g. x 2 and y 3 display
 				// as 5.
-				float spreadAmount = m.WeaponSpread.x + m.WeaponSpread.y;
-				GUILayout.Label ("Number of Projectiles: " + m.NumberOfProjectiles);
-				GUILayout.Label ("Delay between shots: " + m.SpawnDelay + " seconds");
+				float spreadAmount = multiProjectileWeapon.WeaponSpread.x + multiProjectileWeapon.WeaponSpread.y;
+				GUILayout.Label ("Number of Projectiles: " + multiProjectileWeapon.NumberOfProjectiles);
+				GUILayout.Label ("Delay between shots: " + multiProjectileWeapon.SpawnDelay + " seconds");
 				GUILayout.Label ("Weapon Spread: " + spreadAmount);
 			}
-			GUILayout.Label (b.Info);
+			GUILayout.Label (projectile.Info);
 		}
 	}
 	
