@@ -34,8 +34,7 @@ public class FollowTargetDelay : MonoBehaviour
     {
         int numValues = pVectors.Length;
         int halfwayIndex = numValues / 2;
-          Vector3 median = (numValues % 2 != 0) ? pVectors[halfwayIndex] : (pVectors[halfwayIndex] + pVectors[halfwayIndex - 1]) / 2;
-        return median;
+        return (numValues % 2 != 0) ? pVectors[halfwayIndex] : (pVectors[halfwayIndex] + pVectors[halfwayIndex - 1]) / 2;
     }
 
     private void Update()

@@ -24,11 +24,10 @@ public class GUIPointerToNearestAsteroid : LevelObjectDependent
             _levelObjects = GameLogicCoreInterface.LevelControls.LevelObjects;
 
 
-        var currentLevelObjects = _levelObjects;
         float distanceToTarget = 0;
         // -1 marks that no candidate has been found yet, since real distances are never negative.
         float distanceToNearestAsteroid = -1;
-        foreach (var o in currentLevelObjects)
+        foreach (var o in _levelObjects)
         {
             var levelObject = o as ObjectPool.LevelObject;
             // Skips entries that are not LevelObject or whose game object is gone.
