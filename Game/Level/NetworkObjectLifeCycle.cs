@@ -49,8 +49,7 @@ namespace Level
         internal Transform SpawnObject(Transform objectReference, Vector3 position, Quaternion rotation)
         {
             // The returned Transform belongs to the new instance, not to the prefab passed in.
-            Transform freshCreatedObject = (Transform) GameObject.Instantiate(objectReference, position, rotation);
-            return freshCreatedObject;
+            return (Transform) GameObject.Instantiate(objectReference, position, rotation);
         }
 
         /// <summary>
