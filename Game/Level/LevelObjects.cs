@@ -389,12 +389,12 @@ namespace Level
         internal void RemoveAllLevelObjects()
         {
 			// remove all objects from the current contained objects list.
-            List<ILevelObject> tmp = new List<ILevelObject>(_containedObjects);
+            List<ILevelObject> containedObjectsCopy = new List<ILevelObject>(_containedObjects);
             // Iterating the copy is required because RemoveObjectWithoutFiringEvents removes from
             // _containedObjects, which would break an enumeration of the list itself.
-            foreach (ILevelObject obj in tmp)
+            foreach (ILevelObject levelObject in containedObjectsCopy)
             {
-                RemoveObjectWithoutFiringEvents(obj);  
+                RemoveObjectWithoutFiringEvents(levelObject);  
             }
             // The mission critical list is emptied by the removals above, but the triggered flag
             // is left as it was.
