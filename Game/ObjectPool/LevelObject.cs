@@ -179,7 +179,7 @@ namespace ObjectPool
 			levelObjectHelper.gameObject.layer = gameObject.layer;
 			// Events, lifepoints and damage on the helper are forwarded to this object through
 			// this reference.
-			levelObjectHelper.BaseLevelObject = this as LevelObject;
+			levelObjectHelper.BaseLevelObject = this;
 			// Delegate collision events
 			levelObjectHelper.OnCollisionEnterEvent += OnHelperColliderCollisionEvent;
 			(_levelBoundsHelperCollider.collider as SphereCollider).radius = this.MaxExtents;
@@ -213,7 +213,7 @@ namespace ObjectPool
 			} else {
 				// With no collider on the object itself, the largest extent among direct children
 				// that have colliders is used; with none, it stays 0.
-				float tmpSize = 0f;
+				float largestExtent = 0f;
 				foreach (Transform t in this.transform)
 				{
 					if (t.collider != null)
@@ -222,12 +222,12 @@ namespace ObjectPool
 						extents.Add(t.collider.bounds.extents.x);
 						extents.Add(t.collider.bounds.extents.y);
 						extents.Add(t.collider.bounds.extents.z);
-						float test = extents.Max();
-						if (test > tmpSize)
-							tmpSize = test;
+						float childExtent = extents.Max();
+						if (childExtent > largestExtent)
+							largestExtent = childExtent;
 					}
 				}
-				_maxExtents = tmpSize;
+				_maxExtents = largestExtent;
 			}
 		}
 
