@@ -168,20 +168,20 @@ namespace ObjectPool {
 				}
 				
 				//now make sure that there are no duplicates entries (from either side)
-				Hashtable hashtable = new Hashtable();
+				Hashtable entriesSeen = new Hashtable();
 				
 				foreach (var itemSlot in ShipItemSlots) {
-					if (hashtable.ContainsKey(itemSlot)) {
+					if (entriesSeen.ContainsKey(itemSlot)) {
 						throw new ArgumentException("Ship Item Slots must not contain duplicate ShipItemSlot entries!");
 					}
-					hashtable.Add(itemSlot, null);
+					entriesSeen.Add(itemSlot, null);
 				}
 				
 				foreach (var itemSlotPosition in ShipItemSlotPositions) {
-					if (hashtable.ContainsKey(itemSlotPosition)) {
+					if (entriesSeen.ContainsKey(itemSlotPosition)) {
 						throw new ArgumentException("Ship Item Slot Positions must not contain duplicate entries!");
 					}
-					hashtable.Add(itemSlotPosition, null);
+					entriesSeen.Add(itemSlotPosition, null);
 				}
 				
 				// if no exceptions were thrown we can safely go ahead and merge our input data together
@@ -546,11 +546,11 @@ namespace ObjectPool {
 			int damage = base.CalculateDamage(ht_damage);
 			// Armor subtracts a flat amount, but any hit that gets through deals at least 1. With
 			// 3 armor, a 10-damage hit deals 7 and a 2-damage hit deals 1.
-			int absorbed = damage-_currentArmorAbsorptionValue;
-			if(absorbed <= 0) {
-				absorbed = 1;
+			int damageTaken = damage-_currentArmorAbsorptionValue;
+			if(damageTaken <= 0) {
+				damageTaken = 1;
 			}
-			return absorbed;
+			return damageTaken;
 		}
 		#endregion
 		
