@@ -88,8 +88,8 @@ namespace ObjectPool
 
 			if (ShieldActivationEffect)
 			{
-				var obj = Instantiate(ShieldActivationEffect, transform.position, transform.rotation) as Transform;
-				obj.parent = transform;
+				var effect = Instantiate(ShieldActivationEffect, transform.position, transform.rotation) as Transform;
+				effect.parent = transform;
 			}
 			if (ShieldsUpEvent != null)
 			{
@@ -104,8 +104,8 @@ namespace ObjectPool
 
 			if (ShieldDeactivationEffect)
 			{
-				var obj = Instantiate(ShieldDeactivationEffect, transform.position, transform.rotation) as Transform;
-				obj.parent = transform;
+				var effect = Instantiate(ShieldDeactivationEffect, transform.position, transform.rotation) as Transform;
+				effect.parent = transform;
 			}
 
 			// Schedules reactivation after the down time, which also brings the shields back to
@@ -123,8 +123,8 @@ namespace ObjectPool
 			int damage = CalculateDamageToShields(ht_damage);
 			if (ShieldHitEffect)
 			{
-				var obj = Instantiate(ShieldHitEffect, transform.position, transform.rotation) as Transform;
-				obj.parent = transform;
+				var effect = Instantiate(ShieldHitEffect, transform.position, transform.rotation) as Transform;
+				effect.parent = transform;
 			}
 
 			// Floors the value at zero. For example, 5 - 8 gives 0, and the shields drop.
