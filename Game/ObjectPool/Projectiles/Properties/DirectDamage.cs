@@ -15,7 +15,7 @@ namespace ObjectPool.Projectiles.Properties
 		{
 
 			// Only objects that carry an AbstractLevelObject take damage; other hits are ignored.
-			AbstractLevelObject levelObject = e.CollisionReference.gameObject.gameObject.GetComponent<AbstractLevelObject>();
+			AbstractLevelObject levelObject = e.CollisionReference.gameObject.GetComponent<AbstractLevelObject>();
 			if (levelObject != null)
 			{
 				DoDamage(levelObject);
