@@ -27,7 +27,7 @@ public class ShipControlsMouse : ShipControlsBase
     private bool _inputToggleFlag = false;
     private float lastTapTime = 0;
 	private float doubleTapTime = 0.2f;
-	private float overheatResetTimer = 0;
+	private float sideBoostResetTimer = 0;
 	private float engineResetTime = 0.5f;
 	private bool doubleTabReady = false;
 	private bool sideBoostLocked = false;
@@ -124,16 +124,16 @@ public class ShipControlsMouse : ShipControlsBase
 		// The side boost's lockout clears only after all direction keys have been released for
 		// engineResetTime, e.g. 0.5 s after release.
 		if(Input.GetAxisRaw("Horizontal") == 0 && Input.GetAxisRaw("Vertical") == 0){
-	        if(sideBoostLocked && overheatResetTimer == 0)
-				overheatResetTimer = Time.time;
-			if(Time.time > overheatResetTimer + engineResetTime)
+	        if(sideBoostLocked && sideBoostResetTimer == 0)
+				sideBoostResetTimer = Time.time;
+			if(Time.time > sideBoostResetTimer + engineResetTime)
 			{
 		        sideBoostLocked = false;
-				overheatResetTimer = 0;
+				sideBoostResetTimer = 0;
 			}
         }
 		else
-			overheatResetTimer = 0;
+			sideBoostResetTimer = 0;
 		
 
         
